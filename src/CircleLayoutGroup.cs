@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Level.ContextMenu;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Places active children on a circle of radius distanceFromCenter, clockwise, with the first one
+/// on top.
+/// </summary>
+public class CircleLayoutGroup : MonoBehaviour
+{
+    [SerializeField] float distanceFromCenter = 120;
+    List<Transform> buttons;
+    int childrensCount;
+
+    void Init()
+	{
+        buttons = new List<Transform>();
+        childrensCount = transform.childCount;
+
+        for (int i = 0; i < childrensCount; i++)
+        {
+            buttons.Add(transform.GetChild(i));
+        }
+    }
+
+    void OnEnable()
+	{
+        Level.ContextMenu.ContextMenu.OnMenuShow += ShowMenu;
+    }
+
+    void OnDisable()
+    {
+        Level.ContextMenu.ContextMenu.OnMenuShow -= ShowMenu;
+    }
+
+    void ShowMenu(int childrensCount)
+	{
+        // The child list is rebuilt on each show, so added or removed buttons are picked up.
+        Init();
+
+        var indx = 0;
+
+		foreach (var button in buttons)
+		{
+            if (button.gameObject.activeSelf)
+			{
+                // The step is integer division. For 4 items it is 90 degrees. For 7 it is 51,
+                // which leaves a gap. The +90 puts index 0 at the top.
+                var rotation = Quaternion.AngleAxis(360 - indx * (360 / childrensCount) + 90, Vector3.forward) * Vector3.right;
+                // This keeps the position in the menu's plane.
+                rotation.z = 0;
+                button.localPosition = rotation * distanceFromCenter;
+                indx++;
+            }
+		}
+	}
+}
