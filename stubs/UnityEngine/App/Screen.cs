@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine: Screen, the window size and full-screen mode.
+namespace UnityEngine
+{
+    public enum FullScreenMode
+    {
+        ExclusiveFullScreen = 0,
+        FullScreenWindow = 1,
+        MaximizedWindow = 2,
+        Windowed = 3
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+
+        public override string ToString()
+        {
+            return width + " x " + height;
+        }
+    }
+
+    public static class Screen
+    {
+        private static int s_width = 1024;
+        private static int s_height = 768;
+        private static FullScreenMode s_mode = FullScreenMode.Windowed;
+
+        public static int width
+        {
+            get { return s_width; }
+        }
+
+        public static int height
+        {
+            get { return s_height; }
+        }
+
+        /// <summary>The display, which this stand-in fixes at 1920x1080.</summary>
+        public static Resolution currentResolution
+        {
+            get { return new Resolution { width = 1920, height = 1080 }; }
+        }
+
+        public static bool fullScreen
+        {
+            get { return s_mode != FullScreenMode.Windowed; }
+            set { s_mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
+        }
+
+        public static FullScreenMode fullScreenMode
+        {
+            get { return s_mode; }
+            set { s_mode = value; }
+        }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
+        }
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            s_width = width;
+            s_height = height;
+            s_mode = fullscreenMode;
+        }
+
+        internal static void ResetState()
+        {
+            s_width = 1024;
+            s_height = 768;
+            s_mode = FullScreenMode.Windowed;
+        }
+    }
+}

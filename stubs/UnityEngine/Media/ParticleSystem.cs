@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: ParticleSystem, playing or not (no particles).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        [NonSerialized] private bool _playing;
+
+        public bool isPlaying
+        {
+            get { return _playing && gameObject.activeInHierarchy; }
+        }
+
+        public void Play()
+        {
+            _playing = true;
+        }
+
+        public void Stop()
+        {
+            _playing = false;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: Scrollbar, a Selectable with a value from 0 to 1.
+namespace UnityEngine.UI
+{
+    public class Scrollbar : Selectable
+    {
+        [SerializeField] private float _value;
+
+        public float value
+        {
+            get { return _value; }
+            set { _value = Mathf.Clamp01(value); }
+        }
+    }
+}
