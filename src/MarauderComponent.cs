@@ -1,7 +1,6 @@
 using Belmera.Common.Events;
 using Belmera.Game;
 using Belmera.Game.LevelObject;
-using Belmera.Game.LevelObject.Components.MeleeWeapon;
 using Belmera.Game.TaskManagement;
 using Belmera.Utils.Singleton;
 using UnityEngine;

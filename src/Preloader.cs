@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using Engine.Serializer;
-using Belmera.Common.AssetProvider;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
 using Belmera.Common.SceneManagement;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -69,7 +69,7 @@ public class ScreensizeManager : ApplicationSingleton<ScreensizeManager>
             Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
             FactAspectRatio = (float) UnityEngine.Screen.currentResolution.width /
                               (float) UnityEngine.Screen.currentResolution.height;
-            TargetAspectRatio = Mathf.Clamp(FactAspectRatio, (float) 4.0 / 3.0, (float) 16.0 / 9.0);
+            TargetAspectRatio = Mathf.Clamp(FactAspectRatio, 4f / 3f, 16f / 9f);
             // The width follows the clamped ratio, e.g. a 2560x1080 display gets 1920x1080.
             UnityEngine.Screen.SetResolution(
                 (int) (UnityEngine.Screen.currentResolution.height * TargetAspectRatio),
@@ -85,7 +85,7 @@ public class ScreensizeManager : ApplicationSingleton<ScreensizeManager>
             windowHeight = Mathf.Min(768, UnityEngine.Screen.currentResolution.height - 200);
             FactAspectRatio = (float) UnityEngine.Screen.currentResolution.width /
                               (float) UnityEngine.Screen.currentResolution.height;
-            TargetAspectRatio = Mathf.Clamp(FactAspectRatio, (float) 4.0 / 3.0, (float) 16.0 / 9.0);
+            TargetAspectRatio = Mathf.Clamp(FactAspectRatio, 4f / 3f, 16f / 9f);
             FactAspectRatio = TargetAspectRatio;
             windowWidth = (int) (windowHeight * TargetAspectRatio);
 

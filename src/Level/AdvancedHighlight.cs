@@ -1,7 +1,6 @@
 using System.Collections;
 using Belmera.Common.Localization;
 using UnityEngine;
-using UnityEngine.SocialPlatforms.Impl;
 
 namespace Level {
 /// <summary>

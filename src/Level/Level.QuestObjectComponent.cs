@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Belmera.Common.Events;
-using Belmera.Game.Game;
 using Belmera.Game.LevelObject;
 using Belmera.Utils.Singleton;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using Belmera.Common.Audio;
 using Belmera.Common.SceneManagement;
-using Belmera.Game.Common;
 using Belmera.Utils.Singleton;
 using UnityEngine;
-using UnityEngine.Animations;
 using UnityEngine.UI;
 
 namespace Level

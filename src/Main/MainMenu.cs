@@ -1,5 +1,4 @@
 using Belmera.Common;
-using Belmera.Utils.Attributes;
 using TMPro;
 using UnityEngine;
 

@@ -174,7 +174,7 @@ namespace Main
 		public void ShowPage(int index)
 		{
 			string text = string.Empty;
-			GuideString[] strings = _currentGuide.Pages[index].Strings;
+			List<GuideString> strings = _currentGuide.Pages[index].Strings;
 			foreach (GuideString guideString in strings)
 			{
 				// Each localized string goes on its own line.

@@ -1,6 +1,5 @@
 using Belmera.Common.Audio;
 using Belmera.Common.Localization;
-using Belmera.Utils.Attributes;
 using UnityEngine;
 
 namespace Map

@@ -6,14 +6,11 @@ using Belmera.Common.Audio;
 using Belmera.Common.Localization;
 using Belmera.Common.Profiles;
 using Belmera.Common.Events;
-using Belmera.Common.Events.Complex;
 using Belmera.Game.Level;
 using Belmera.Utils.Singleton;
-using Belmera.Utils.Attributes;
 using TMPro;
 using UnityEngine.UI;
 using UnityEngine;
-using Window = Level.Window;
 
 namespace Map
 {

@@ -1,5 +1,4 @@
 using Belmera.Common.Events;
-using Belmera.Common.Events.Complex;
 using Belmera.Common.Profiles;
 
 namespace Map

@@ -1,0 +1,8 @@
+namespace Belmera.Common.Audio
+{
+    public enum MusicSwitchType
+    {
+        Crossfades,
+        Immediately
+    }
+}

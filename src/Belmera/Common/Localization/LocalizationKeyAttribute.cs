@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Belmera.Common.Localization
+{
+    /// <summary>
+    /// Marks a string field that holds a localization key.
+    /// </summary>
+    public class LocalizationKeyAttribute : PropertyAttribute
+    {
+    }
+}

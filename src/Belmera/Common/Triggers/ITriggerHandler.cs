@@ -1,0 +1,7 @@
+namespace Belmera.Common.Triggers
+{
+    public interface ITriggerHandler
+    {
+        void Start();
+    }
+}

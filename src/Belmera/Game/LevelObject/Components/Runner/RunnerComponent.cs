@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Belmera.Game.LevelObject.Components.Runner
+{
+    public class RunnerComponent : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Belmera.Game.NavGraph
+{
+    public class NavGraphEdge
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Level
+{
+    public enum NoResourceEventType
+    {
+        NotEnough
+    }
+}
