@@ -15,6 +15,8 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
+        public static event UnityAction<Scene> sceneUnloaded;
+
         public static Scene GetActiveScene()
         {
             return s_activeScene;
@@ -77,7 +79,9 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
+            Scene previous = s_activeScene;
             Engine.DestroySceneObjects();
+            sceneUnloaded?.Invoke(previous);
             s_activeScene = new Scene(sceneName, ++s_nextHandle);
             Engine.BeginDefer();
             try

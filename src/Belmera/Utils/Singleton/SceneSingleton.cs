@@ -7,7 +7,7 @@ namespace Belmera.Utils.Singleton
     /// One instance per scene. Awake registers it and calls Init; a second instance removes itself.
     /// Instance falls back to an object found in the scene (inactive ones included), then, for a
     /// concrete type, to a new GameObject. Once the registered instance is destroyed, Instance reads
-    /// null until the next scene has loaded, so teardown code can use ?. safely.
+    /// null until the scene is unloaded, so teardown code can use ?. safely.
     /// </summary>
     public abstract class SceneSingleton<T> : MonoBehaviour where T : SceneSingleton<T>
     {
@@ -15,7 +15,7 @@ namespace Belmera.Utils.Singleton
 
         static SceneSingleton()
         {
-            SceneManager.sceneLoaded += (scene, mode) =>
+            SceneManager.sceneUnloaded += scene =>
             {
                 if (_instance == null)
                 {
