@@ -104,7 +104,6 @@ public class LevelEffectTests : LevelSceneTest
     {
         Belmera.Common.Cheats.Enabled = true;
         var path = Path.Combine(Application.streamingAssetsPath, "Screenshots", "Level 4_1024x768.png");
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.Delete(path);
         var settings = New<NavGraphSettings>("Settings", ("_possibleDirections", new[] {90f, 90f}));
         Canvas canvas = null;
