@@ -98,9 +98,8 @@ namespace Map
             // Position in _comicses drives UpdateText, PlaySound and the chained strip in Skip.
             _currentIndex = _comicses.ToList().IndexOf(comics);
             _comicsFrameIndex = 0;
-            
-            var locKey = comics.ComicsFrames[_comicsFrameIndex].LocalizationKey;
-            _text.text = SceneSingleton<LocalizationManager>.Instance.GetString(locKey);
+            _comicsFrames = comics.ComicsFrames;
+            ShowCurrentComicsFrame();
             
             _currentComics = Instantiate(comics.ComicsPrefab);
             // The window object is found lazily as the first child when not set.
@@ -112,6 +111,10 @@ namespace Map
         }
 
 
+        /// <summary>
+        /// Shows the current frame's picture and caption; a frame without a caption keeps the last
+        /// caption.
+        /// </summary>
         private void ShowCurrentComicsFrame()
         {
             var comicsFrame = _comicsFrames[_comicsFrameIndex];
@@ -133,8 +136,7 @@ namespace Map
             if (_comicses[_currentIndex].ComicsFrames.Length - 1 > _comicsFrameIndex)
             {
                 _comicsFrameIndex += 1;
-                var locKey = _comicses[_currentIndex].ComicsFrames[_comicsFrameIndex].LocalizationKey;
-                _text.text = SceneSingleton<LocalizationManager>.Instance.GetString(locKey);
+                ShowCurrentComicsFrame();
             }
         }
 
