@@ -17,6 +17,16 @@ namespace Level
         [SerializeField] private Image _star3;
         [SerializeField] private AudioData _winSound;
 
+        private void Awake()
+        {
+            ValderaLevel.LevelCompletedHandler += Show;
+        }
+
+        private void OnDestroy()
+        {
+            ValderaLevel.LevelCompletedHandler -= Show;
+        }
+
         public override void Show()
         {
             base.Show();
@@ -54,6 +64,7 @@ namespace Level
                 GetComponent<PuzzleReward>().GivePuzzle(false);
             }
 
+            SceneSingleton<AudioManager>.Instance.PlaySound(null, _winSound);
             Show();
         }
 
