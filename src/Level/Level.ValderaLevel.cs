@@ -1,10 +1,13 @@
 using System.Collections;
 using Belmera.Common;
 using Belmera.Common.Events;
+using Belmera.Common.Profiles;
 using Belmera.Common.Triggers;
 using Belmera.Game.Level;
 using Belmera.Utils.Singleton;
+using Profile;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Level
 {
@@ -85,6 +88,10 @@ namespace Level
                 // Stars are counted at the moment the end trigger fires and passed to the static
                 // handler.
                 var starsCount = LevelResultCalculator.CalculateStarsCount();
+                var levelResult = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>()
+                    .GetLevelResult(SceneManager.GetActiveScene().name);
+                levelResult.Complete = true;
+                levelResult.StarsCount = Mathf.Max(levelResult.StarsCount, starsCount);
                 LevelCompletedHandler?.Invoke(starsCount);
             }
         }
