@@ -195,7 +195,7 @@ namespace Level
             {
                 if ((_levelStars.Count == 3 && levelTime > config.ThreeStarsTime - 30) ||
                     (_levelStars.Count == 2 && levelTime > config.TwoStarsTime - 30) ||
-                    (_levelStars.Count == 1 && levelTime > config.OneStarTime - 30))
+                    (_levelStars.Count == 1 && levelTime > (gameMode == 2 ? config.FourStarsTime : config.OneStarTime) - 30))
                 {
                     _soundSource = SceneSingleton<AudioManager>.Instance.PlaySound(null, _timeIsUpSound);
                 }
