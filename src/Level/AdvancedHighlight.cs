@@ -163,11 +163,13 @@ public class AdvancedHighlight : Highlight {
     protected override void StartHighlight()
     {
         base.StartHighlight();
+        ShowAdvancedMaterial();
     }
 
     protected override void StopHighlight()
     {
         base.StopHighlight();
+        HideAdvancedMaterial();
     }
 }
 }

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
 using UnityEngine;
 
 namespace Level
@@ -10,6 +13,8 @@ namespace Level
     public class Highlight : MonoBehaviour
     {
         [SerializeField] private Material _highlightMaterial;
+        private LevelObject _levelObject;
+        private bool _highlighted;
 
         protected IEnumerable<Renderer> Renderers => GetComponentsInChildren<Renderer>();
 
@@ -17,6 +22,47 @@ namespace Level
 
         protected virtual void Awake()
         {
+            _levelObject = GetComponent<LevelObject>();
+            EventManager.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+        }
+
+        private void Start()
+        {
+            UpdateHighlight();
+        }
+
+        private void OnDestroy()
+        {
+            EventManager.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+        }
+
+        private void OnLevelObjectEvent(LevelObjectEvent levelObjectEvent)
+        {
+            if (levelObjectEvent.Target == _levelObject)
+            {
+                UpdateHighlight();
+            }
+        }
+
+        private void UpdateHighlight()
+        {
+            var state = _levelObject.CurrentState;
+            var highlighted = state != null && state.Tasks
+                .Except(Belmera.Game.Level.Level.Instance.LevelConfig.RestrictedTasks).Any();
+            if (highlighted == _highlighted)
+            {
+                return;
+            }
+
+            _highlighted = highlighted;
+            if (highlighted)
+            {
+                StartHighlight();
+            }
+            else
+            {
+                StopHighlight();
+            }
         }
 
         protected virtual void StartHighlight()

@@ -14,7 +14,7 @@ namespace Level
         [SerializeField] private Vector3 offset;
         
         private LevelObject levelObject;
-        private bool isActive;
+        private bool isActive = true;
         
         public List<string> HideInStates => hideInStates;
         public LevelObject LevelObject => levelObject;

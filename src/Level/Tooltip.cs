@@ -250,6 +250,10 @@ namespace Level
 
         private void OnResourceValueEvent(ResourceValueEvent resourceValueEvent)
         {
+            if (_levelObject != null)
+            {
+                Show(_levelObject, _task, _targetTransform, refreshOnly: true);
+            }
         }
 
         /// <summary>

@@ -57,6 +57,12 @@ namespace Level
 
         private void UpdateImage()
         {
+            var state = _levelObject.CurrentState;
+            var basePoint = GameObject.FindGameObjectWithTag("Main Base").GetComponent<NavGraphPoint>();
+            _image.sprite = state != null && state.Tasks.Count > 0 && state.Tasks[0].IsTaskAvailable(_levelObject) &&
+                            _workComponent.GetNearestFreeWaypointWithDistance(basePoint.AffectedEdges, false).Item1 != null
+                ? _activeSprite
+                : _inactiveSprite;
         }
     }
 }

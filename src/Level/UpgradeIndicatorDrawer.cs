@@ -31,6 +31,9 @@ namespace Level
 
         void Start()
         {
+            _iconCachable = _icon.GetComponent<CachablePrefab>();
+            _existingIndocators = new Dictionary<LevelObject, GameObject>();
+            EventManager.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
         }
 
         private void OnDestroy()

@@ -6,11 +6,12 @@ namespace Belmera.Game.Level
     public enum LevelMouseEventType
     {
         CLICK_DOWN,
-        CLICK_UP
+        CLICK_UP,
+        MOUSE_EXIT
     }
 
     /// <summary>
-    /// A mouse press or release on a level object.
+    /// A mouse press, release or exit on a level object.
     /// </summary>
     public class LevelMouseEvent : BaseEvent<LevelMouseEventType, Component>
     {

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Belmera.Common.Events;
+using Belmera.Game.Level;
 using Belmera.Game.TaskManagement;
 using UnityEngine;
 
@@ -37,6 +39,40 @@ namespace Belmera.Game.LevelObject
         public string GetStateNameAfterTask(LevelObjectState state, Task task)
         {
             return (state ?? CurrentState)?.GetStateAfterTask(task);
+        }
+
+        /// <summary>
+        /// Once the level has started, one task the level does not restrict is given at once;
+        /// several open the context menu.
+        /// </summary>
+        private void OnMouseDown()
+        {
+            EventManager.Instance.DispatchEvent(new LevelMouseEvent(LevelMouseEventType.CLICK_DOWN, this));
+            var level = Level.Level.Instance;
+            if (!level.Started || CurrentState == null)
+            {
+                return;
+            }
+
+            var tasks = CurrentState.Tasks.Except(level.LevelConfig.RestrictedTasks).ToList();
+            if (tasks.Count == 1)
+            {
+                TaskManager.Instance.AddTask(this, tasks[0]);
+            }
+            else if (tasks.Count > 1)
+            {
+                FindObjectOfType<global::Level.ContextMenu.ContextMenu>().Show(this, tasks);
+            }
+        }
+
+        private void OnMouseUp()
+        {
+            EventManager.Instance.DispatchEvent(new LevelMouseEvent(LevelMouseEventType.CLICK_UP, this));
+        }
+
+        private void OnMouseExit()
+        {
+            EventManager.Instance.DispatchEvent(new LevelMouseEvent(LevelMouseEventType.MOUSE_EXIT, this));
         }
     }
 }

@@ -1,10 +1,15 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Belmera.Game.NavGraph
 {
+    /// <summary>
+    /// Moves along a route of points at Speed * SpeedBonus units per scaled second.
+    /// </summary>
     public class NavGraphAgent : MonoBehaviour
     {
         [SerializeField] private float _speed = 4f;
+        private Queue<NavGraphPoint> _route = new Queue<NavGraphPoint>();
 
         public float Speed
         {
@@ -13,5 +18,27 @@ namespace Belmera.Game.NavGraph
         }
 
         public float SpeedBonus { get; set; } = 1f;
+
+        public bool Arrived => _route.Count == 0;
+
+        public void Go(IEnumerable<NavGraphPoint> route)
+        {
+            _route = new Queue<NavGraphPoint>(route);
+        }
+
+        private void Update()
+        {
+            if (Arrived)
+            {
+                return;
+            }
+
+            var target = _route.Peek().transform.position;
+            transform.position = Vector3.MoveTowards(transform.position, target, Speed * SpeedBonus * Time.deltaTime);
+            if (transform.position == target)
+            {
+                _route.Dequeue();
+            }
+        }
     }
 }
