@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using Belmera.Common.Events;
+using Belmera.Game.LevelObject;
+using Belmera.Game.LevelObject.Components.Runner;
+using Belmera.Game.LevelObject.Components.Work;
+using Belmera.Game.LevelObject.Components.Worker;
+using Belmera.Game.NavGraph;
+using Belmera.Game.Resources;
+using Belmera.Game.TaskManagement;
+using Level;
+using UnityEngine;
+
+/// <summary>
+/// A started level: a camera, a level whose goal (100 gold) is unmet, the Main Base at (-4, 0).
+/// </summary>
+public abstract class LevelTest : GameTest
+{
+    protected readonly WorkerResource Worker;
+    protected readonly Resource Wood;
+    protected readonly Resource Gold;
+    protected ValderaLevelConfig Config;
+    protected NavGraphPoint Base;
+    protected NavGraphPoint Middle;
+    protected NavGraphPoint Waypoint;
+    protected LevelObject Rock;
+    protected LevelObject Tree;
+    protected WorkComponent TreeWork;
+    protected WorkerComponent Hand;
+
+    protected LevelTest()
+    {
+        Worker = Make<WorkerResource>("worker");
+        Wood = Make<Resource>("wood");
+        Gold = Make<Resource>("gold");
+    }
+
+    protected static T Make<T>(string name) where T : ScriptableObject
+    {
+        var asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        return asset;
+    }
+
+    protected void StartLevel(Action build)
+    {
+        StartScene("Level 1", () =>
+        {
+            Create<Camera>("Camera").tag = "MainCamera";
+            var goal = Make<LevelGoal>("goal");
+            Set(goal, ("_resource", Gold), ("_neededCount", 100));
+            Config = Make<ValderaLevelConfig>("config");
+            Set(Config, ("_levelEndTrigger", Make<Belmera.Game.Level.LevelWonTrigger>("won")), ("_winConditions", new[] {goal}),
+                ("_bonusTaskTrigger", new object[0]), ("_dialogs", new object[0]), ("_tutorials", new object[0]));
+            Create<ValderaLevel>("Level", ("_levelConfig", Config));
+            Base = Point("Base", -4, 0);
+            Base.tag = "Main Base";
+            build();
+        });
+        Host.RunUntil(() => Belmera.Game.Level.Level.Instance.Started);
+    }
+
+    /// <summary>
+    /// A tree at (4, 1) whose task leads to Stump (5 gold), worked from (4, 0), reached through
+    /// (0, 2), which the rock blocks while Blocking; one worker.
+    /// </summary>
+    protected void StartForest(Task chop, Action build = null)
+    {
+        StartLevel(() =>
+        {
+            Rock = Obj("Rock", 0, 5, "Cleared,Blocking");
+            Middle = Point("Middle", 0, 2, Base);
+            Set(Middle, ("_blocker", Rock), ("_blockingStates", new[] {"Blocking"}));
+            Waypoint = Point("Waypoint", 4, 0, Middle);
+            Tree = Obj("Tree", 4, 1, "Tree,Stump", ("Tree", chop, "Stump"));
+            TreeWork = Tree.gameObject.AddComponent<WorkComponent>();
+            Set(TreeWork, ("_waypoints", new[] {Waypoint}), ("_rewardStates", new[] {"Stump"}),
+                ("_rewards", new[] {new ResourceValue {Resource = Gold, Count = 5}}));
+            Hand = Hire(Worker);
+            build?.Invoke();
+        });
+    }
+
+    protected static void Set(object target, params (string field, object value)[] fields)
+    {
+        foreach (var (field, value) in fields)
+        {
+            Host.SetField(target, field, value);
+        }
+    }
+
+    protected static NavGraphPoint Point(string name, float x, float y, params NavGraphPoint[] neighbours)
+    {
+        var point = Create<NavGraphPoint>(name, ("_neighbours", neighbours));
+        point.transform.position = new Vector3(x, y, 0);
+        return point;
+    }
+
+    protected static Task MakeTask(string name, params (Resource resource, float count)[] costs)
+    {
+        var task = Make<Task>(name);
+        Set(task, ("_taskDescription", "task_" + name), ("_costs", costs.Select(c =>
+        {
+            var cost = new TaskCost();
+            Set(cost, ("_resource", c.resource), ("_resourceCount", c.count));
+            return cost;
+        })));
+        return task;
+    }
+
+    /// <summary>
+    /// A level object with a collider, in the first of its states; tasks are (state, task, after).
+    /// </summary>
+    protected static LevelObject Obj(string name, float x, float y, string states,
+        params (string state, Task task, string after)[] tasks)
+    {
+        var levelObject = Create<LevelObject>(name, ("_currentStateName", states.Split(',')[0]), ("_states",
+            states.Split(',').Select(stateName =>
+            {
+                var state = new LevelObjectState();
+                var offered = tasks.Where(t => t.state == stateName).ToList();
+                Set(state, ("_name", stateName), ("_tasks", offered.Select(t => t.task)),
+                    ("_statesAfterTasks", offered.Select(t => t.after)));
+                return state;
+            })));
+        levelObject.transform.position = new Vector3(x, y, 0);
+        levelObject.gameObject.AddComponent<BoxCollider2D>();
+        return levelObject;
+    }
+
+    protected static WorkerComponent Hire(WorkerResource kind)
+    {
+        var worker = Obj(kind.name, -4, 0, "Idle").gameObject;
+        worker.AddComponent<RunnerComponent>();
+        worker.AddComponent<NavGraphAgent>();
+        var component = worker.AddComponent<WorkerComponent>();
+        Host.SetField(component, "_resource", kind);
+        return component;
+    }
+
+    protected static void Give(Resource resource, float count)
+    {
+        Belmera.Game.Level.Level.Instance.ModifyResourceCount(new ResourceValue {Resource = resource, Count = count});
+    }
+
+    protected static float Count(Resource resource)
+    {
+        return Belmera.Game.Level.Level.Instance.GetResourceCount(resource);
+    }
+
+    protected static void Click(Component component)
+    {
+        Host.MouseClick(Camera.main.WorldToScreenPoint(component.transform.position));
+    }
+
+    protected static void Listen<T>(Action<T> listener)
+    {
+        EventManager.Instance.AddEventListener(listener);
+    }
+}
