@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Belmera.Game.NavGraph
 {
     /// <summary>
-    /// Moves along a route of points at Speed * SpeedBonus units per scaled second.
+    /// Moves along a route of points at Speed units per scaled second; a speed bonus multiplies
+    /// Speed and records its factor in SpeedBonus.
     /// </summary>
     public class NavGraphAgent : MonoBehaviour
     {
@@ -34,7 +35,7 @@ namespace Belmera.Game.NavGraph
             }
 
             var target = _route.Peek().transform.position;
-            transform.position = Vector3.MoveTowards(transform.position, target, Speed * SpeedBonus * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, target, Speed * Time.deltaTime);
             if (transform.position == target)
             {
                 _route.Dequeue();

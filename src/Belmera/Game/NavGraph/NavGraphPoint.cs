@@ -8,13 +8,14 @@ namespace Belmera.Game.NavGraph
 {
     /// <summary>
     /// A point of the graph, joined both ways to its neighbours. It is blocked while its blocker
-    /// is in one of the blocking states; a state change of the blocker raises NavGraphEvent.
+    /// is in one of the blocking states; a change of passability raises NavGraphEvent.
     /// </summary>
     public class NavGraphPoint : MonoBehaviour
     {
         [SerializeField] private List<NavGraphPoint> _neighbours = new List<NavGraphPoint>();
         [SerializeField] private LevelObject.LevelObject _blocker;
         [SerializeField] private List<string> _blockingStates = new List<string>();
+        private bool _wasPassable;
 
         public IEnumerable<NavGraphEdge> AffectedEdges => _neighbours.Select(neighbour => new NavGraphEdge(this, neighbour));
 
@@ -27,6 +28,7 @@ namespace Belmera.Game.NavGraph
                 neighbour._neighbours.Add(this);
             }
 
+            _wasPassable = IsPassable;
             EventManager.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
         }
 
@@ -37,8 +39,9 @@ namespace Belmera.Game.NavGraph
 
         private void OnLevelObjectEvent(LevelObjectEvent levelObjectEvent)
         {
-            if (_blocker != null && levelObjectEvent.Target == _blocker)
+            if (_blocker != null && levelObjectEvent.Target == _blocker && IsPassable != _wasPassable)
             {
+                _wasPassable = IsPassable;
                 EventManager.Instance.DispatchEvent(new NavGraphEvent(NavGraphEventType.PassabilityChanged, NavGraph.Instance));
             }
         }

@@ -87,7 +87,10 @@ namespace Belmera.Game.TaskManagement
         {
             yield return Run(taskInQueue, route, "RunToWork");
             SetWorkersState(taskInQueue, "Work");
-            yield return new WaitForSeconds(work.WorkTime);
+            for (var worked = 0f; worked < work.WorkTime; worked += Time.deltaTime * WorkSpeed(taskInQueue))
+            {
+                yield return null;
+            }
 
             work.Release();
             taskInQueue.Target.CurrentStateName = state;
@@ -111,6 +114,14 @@ namespace Belmera.Game.TaskManagement
             {
                 yield return null;
             }
+        }
+
+        /// <summary>
+        /// The fastest of the task's workers sets the pace.
+        /// </summary>
+        private static float WorkSpeed(TaskInQueue taskInQueue)
+        {
+            return taskInQueue.Workers.Select(worker => worker.WorkSpeed).DefaultIfEmpty(1f).Max();
         }
 
         private static void SetWorkersState(TaskInQueue taskInQueue, string state)

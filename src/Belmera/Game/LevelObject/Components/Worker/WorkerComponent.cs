@@ -14,6 +14,11 @@ namespace Belmera.Game.LevelObject.Components.Worker
         public WorkerResource Resource => _resource;
         public TaskInQueue CurrentTask { get; set; }
 
+        /// <summary>
+        /// How fast it works: a worker speed bonus sets it while attached.
+        /// </summary>
+        public float WorkSpeed { get; set; } = 1f;
+
         private void Start()
         {
             Level.Level.Instance.ModifyResourceCount(new ResourceValue {Resource = _resource, Count = 1f});
