@@ -72,13 +72,13 @@ public class Options : Window
 
     public void OnFullscreenChange()
     {
-        // Here the profile is re-set before the new value is written, unlike the other handlers.
-        ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>(ProfileManager.Instance
-            .GetActiveProfile<ValderaPlayerProfile>().PlayerName);
         // The screen is only resized when the toggle really differs from the stored value, which
         // avoids a resize when isOn is set from Show.
         bool change = (ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().Fullscreen != _fullscreenToggle.isOn);
         ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().Fullscreen = _fullscreenToggle.isOn;
+        // As in the other handlers, the profile is re-set after the new value is written.
+        ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>(ProfileManager.Instance
+            .GetActiveProfile<ValderaPlayerProfile>().PlayerName);
         if (!change) return;
 
         ScreensizeManager.Instance.CheckScreenSize();
