@@ -9,6 +9,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.IO;
 using Belmera.Common.Localization;
+using Belmera.Common.Profiles;
+using Profile;
 
 namespace Main
 {
@@ -161,6 +163,12 @@ namespace Main
 
 		private void Start()
 		{
+			ValderaPlayerProfile profile = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
+			foreach (WalkthroughLevel walkthroughLevel in _walkthroughLevels)
+			{
+				// A level's walkthrough opens once the level named before it is complete.
+				walkthroughLevel.Toggle.interactable = string.IsNullOrEmpty(walkthroughLevel.ActivateAfterLevel) || profile.GetLevelResults(0).Exists(r => r.LevelName == walkthroughLevel.ActivateAfterLevel);
+			}
 		}
 
 		private void ShowPage(int index, bool isOn)
