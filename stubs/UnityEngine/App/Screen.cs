@@ -25,6 +25,7 @@ namespace UnityEngine
         private static int s_width = 1024;
         private static int s_height = 768;
         private static FullScreenMode s_mode = FullScreenMode.Windowed;
+        internal static Resolution s_display = new Resolution { width = 1920, height = 1080 };
 
         public static int width
         {
@@ -36,10 +37,10 @@ namespace UnityEngine
             get { return s_height; }
         }
 
-        /// <summary>The display, which this stand-in fixes at 1920x1080.</summary>
+        /// <summary>The display: 1920x1080 unless the host sets another.</summary>
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = 1920, height = 1080 }; }
+            get { return s_display; }
         }
 
         public static bool fullScreen
@@ -71,6 +72,7 @@ namespace UnityEngine
             s_width = 1024;
             s_height = 768;
             s_mode = FullScreenMode.Windowed;
+            s_display = new Resolution { width = 1920, height = 1080 };
         }
     }
 }

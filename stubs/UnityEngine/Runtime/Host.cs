@@ -358,6 +358,12 @@ namespace UnityEngine
             GUILayout.Click(text);
         }
 
+        /// <summary>The display size Screen.currentResolution reports (1920x1080 after Reset).</summary>
+        public static void SetDisplay(int width, int height)
+        {
+            Screen.s_display = new Resolution { width = width, height = height };
+        }
+
         /// <summary>Sends OnApplicationFocus(hasFocus) to every active and enabled script.</summary>
         public static void Focus(bool hasFocus)
         {
