@@ -169,6 +169,10 @@ public class MenuTests : MenuTest
 
         // The timer is rebuilt for the new mode and stays hidden in the menu.
         Assert.Equal((GameMode.Hard, false, false), (Active.GameMode, Shown(difficulty), timer.gameObject.activeSelf));
+        // The mode reaches the file when the game quits.
+        Assert.Equal(GameMode.Normal, Saved("Anna").GameMode);
+        Application.Quit();
+        Assert.Equal(GameMode.Hard, Saved("Anna").GameMode);
     }
 
     private void BuildOptions()

@@ -58,8 +58,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Sends OnApplicationQuit to the active scripts, then ends the run.</summary>
         public static void Quit()
         {
+            if (!Engine.HasQuit)
+            {
+                Engine.SendToActive("OnApplicationQuit");
+            }
+
             Engine.HasQuit = true;
         }
 

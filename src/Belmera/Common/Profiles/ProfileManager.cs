@@ -100,6 +100,14 @@ namespace Belmera.Common.Profiles
             SetActiveProfile<T>(GetProfileNames().FirstOrDefault() ?? "");
         }
 
+        /// <summary>
+        /// Saves what the menus changed on the active profile since it was last saved.
+        /// </summary>
+        private void OnApplicationQuit()
+        {
+            Save(_activeProfile);
+        }
+
         private static string GetPath(string name)
         {
             return Path.Combine(ProfilesPath, FilePrefix + Uri.EscapeDataString(name) + FileExtension);
