@@ -12,8 +12,6 @@ namespace Belmera.Game.Bonuses
     {
         [SerializeField] private float _duration = 10f;
 
-        public float Duration => _duration;
-
         public void Activate()
         {
             EventManager.Instance.DispatchEvent(new BonusEvent(BonusEventType.Attach, this));
