@@ -76,13 +76,13 @@ public class BonusTests : LevelSceneTest
                 ("speedBonuses", speed), ("workSpeedBonuses", work));
         }, new[] {Goal(stone, 1)});
         Host.Pointer(button.gameObject, PointerEvent.Click);
-        Add(hidden[1], 1f);
-        Add(hidden[2], 1f);
+        Give(hidden[1], 1f);
+        Give(hidden[2], 1f);
         Host.Run(2f);
         Assert.Equal(("Bonus: +20% move speed, +50% work speed", "3/50"), (text.text, counter.text));
         var events = BonusEvents();
 
-        Add(stone, 1f);
+        Give(stone, 1f);
         Assert.Equal(new[] {"S2 Attach", "S2 Активировался", "W2 Attach", "W2 Активировался"}, events);
         Assert.True(indicator.activeSelf);
         Host.Run(1.9f);

@@ -77,7 +77,7 @@ public class CreatureTests : TaskLevelTest
     [Fact]
     public void TheHelicopterDropsItsVictimAtTheLandingPoint()
     {
-        var copter = Make<WorkerResource>("copter");
+        var copter = Asset<WorkerResource>("copter");
         StartForest(MakeTask("rescue", (copter, 1)), () =>
         {
             Tagged("LandingPoint", -2, -2);

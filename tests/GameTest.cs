@@ -45,21 +45,23 @@ public abstract class GameTest : IDisposable
     protected static ValderaPlayerProfile ActivateProfile(string name = "")
     {
         ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>(name);
-        return ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
+        return Profile;
     }
+
+    protected static ValderaPlayerProfile Profile => ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
 
     /// <summary>
     /// Registers a scene whose build first activates the named profile, then starts the player on
-    /// it in editor mode.
+    /// it, in editor mode unless editor is false.
     /// </summary>
-    protected static void StartScene(string sceneName, Action build, string profileName = "")
+    protected static void StartScene(string sceneName, Action build, string profileName = "", bool editor = true)
     {
         Host.RegisterScene(sceneName, () =>
         {
             ActivateProfile(profileName);
             build();
         });
-        Host.Start(sceneName);
+        Host.Start(sceneName, editor);
     }
 
     /// <summary>
@@ -69,11 +71,46 @@ public abstract class GameTest : IDisposable
     {
         var gameObject = new GameObject(name);
         var component = gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
-        foreach (var (field, value) in fields)
-        {
-            Host.SetField(component, field, value);
-        }
-
+        Set(component, fields);
         return component;
     }
+
+    /// <summary>
+    /// A new asset, its serialized fields set as its asset file would.
+    /// </summary>
+    protected static T Asset<T>(string name, params (string field, object value)[] fields) where T : ScriptableObject
+    {
+        var asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        Set(asset, fields);
+        return asset;
+    }
+
+    /// <summary>
+    /// Sets the fields of an object, a component, an asset or a serialized class.
+    /// </summary>
+    protected static void Set(object target, params (string field, object value)[] fields)
+    {
+        foreach (var (field, value) in fields)
+        {
+            Host.SetField(target, field, value);
+        }
+    }
+
+    protected static void MainCamera() => Create<Camera>("Camera").tag = "MainCamera";
+
+    /// <summary>
+    /// A window whose panel child starts hidden.
+    /// </summary>
+    protected static T Window<T>(string name, params (string field, object value)[] fields) where T : Window
+    {
+        var window = Create<T>(name, fields);
+        var panel = new GameObject(name + " panel");
+        panel.transform.SetParent(window.transform);
+        panel.SetActive(false);
+        Host.SetField(window, "_window", panel);
+        return window;
+    }
+
+    protected static bool Shown(Window window) => Host.GetField<GameObject>(window, "_window").activeSelf;
 }

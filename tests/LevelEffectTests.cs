@@ -82,13 +82,13 @@ public class LevelEffectTests : LevelSceneTest
         });
         string Trigger() => Host.GetField<string>(animator, "_lastTrigger");
 
-        Add(magic, 1f);
+        Give(magic, 1f);
         Assert.Equal("Click", Trigger());
         Host.SetField(animator, "_lastTrigger", null);
-        Add(magic, 1f);
-        Add(magic, -1.5f);
-        Add(magic, -0.5f);
-        Add(rivers[1], 1f);
+        Give(magic, 1f);
+        Give(magic, -1.5f);
+        Give(magic, -0.5f);
+        Give(rivers[1], 1f);
         Assert.Equal((null, 1), (Trigger(), hides));
         Host.RunFrame();
         Assert.InRange(material.GetFloat("_Flow2"), 0.01f, 0.5f);
@@ -105,7 +105,7 @@ public class LevelEffectTests : LevelSceneTest
         Belmera.Common.Cheats.Enabled = true;
         var path = Path.Combine(Application.streamingAssetsPath, "Screenshots", "Level 4_1024x768.png");
         File.Delete(path);
-        var settings = New<NavGraphSettings>("Settings", ("_possibleDirections", new[] {90f, 90f}));
+        var settings = Asset<NavGraphSettings>("Settings", ("_possibleDirections", new[] {90f, 90f}));
         Canvas canvas = null;
         StartScene("Level 4", () =>
         {

@@ -65,9 +65,9 @@ public class LevelTests : LevelTest
         Assert.Equal(1, starts);
 
         Host.Run(120f);
-        Collect(Wood, 3);
+        Give(Wood, 3);
         Assert.False(Shown(_winMenu));
-        Collect(Wood, 2);
+        Give(Wood, 2);
 
         Assert.True(Shown(_winMenu));
         Assert.Equal("Show", Host.GetField<string>(_winMenu.GetComponent<Animator>(), "_currentState"));
@@ -161,7 +161,7 @@ public class LevelTests : LevelTest
         Host.Run(1f);
         Assert.InRange(level.CurrentLevelTime, 2.95f, 3.05f);
 
-        Collect(Wood, 5);
+        Give(Wood, 5);
         var wonAt = level.CurrentLevelTime;
         Host.Run(1f);
         Assert.Equal(wonAt, level.CurrentLevelTime);
@@ -179,18 +179,18 @@ public class LevelTests : LevelTest
         EventManager.Instance.AddEventListener<LevelConditionEvent>(e => bonuses.Add(e.Target));
         EventManager.Instance.AddEventListener<LevelEvent>(e => wins += e.EventSubtype == LevelEventType.WON ? 1 : 0);
 
-        Collect(Gold, 1);
-        Collect(Gold, 1);
+        Give(Gold, 1);
+        Give(Gold, 1);
         Assert.Equal(Config.BonusTriggers, bonuses);
 
-        Collect(Wood, 5);
-        Collect(stone, 1);
+        Give(Wood, 5);
+        Give(stone, 1);
         Assert.Equal(0, wins);
-        Collect(stone, 1);
-        Collect(Wood, 1);
+        Give(stone, 1);
+        Give(Wood, 1);
         Assert.Equal(1, wins);
 
-        Collect(gem, 2);
+        Give(gem, 2);
         Assert.Equal(2f, Profile.GetPersistentResourceCount("Gem"));
         Assert.Equal(2f, Belmera.Game.Level.Level.Instance.GetResourceCount(gem));
         Assert.Equal(6f, Belmera.Game.Level.Level.Instance.GetResourceCount(Wood));

@@ -187,7 +187,7 @@ public class LevelUiTests : LevelTest
             Create<LevelNumberText>("Number", ("_prefix", prefix = Text("Prefix")), ("_number", number = Text("Num")));
         });
         Belmera.Game.Level.Level.Instance.Paused = true;
-        Collect(Wood, 2);
+        Give(Wood, 2);
 
         Host.Run(1.4f);
         Assert.False(Shown(briefing));

@@ -1,8 +1,6 @@
 using System.Linq;
-using Belmera.Common.Profiles;
 using Belmera.Game.Resources;
 using Map;
-using Profile;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,8 +17,6 @@ public abstract class MapTest : GameTest
         PuzzleCheat.Enabled = false;
     }
 
-    protected static ValderaPlayerProfile Profile => ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
-
     protected static void Win(string level, int stars)
     {
         var result = Profile.GetLevelResult(level);
@@ -28,24 +24,17 @@ public abstract class MapTest : GameTest
         result.StarsCount = stars;
     }
 
-    protected static Sprite Art(string name) => Named(Sprite.Create(null, new Rect(0, 0, 10, 10), Vector2.zero), name);
-
-    protected static Resource Res(string name) => Named(ScriptableObject.CreateInstance<Resource>(), name);
-
-    private static T Named<T>(T asset, string name) where T : Object
+    protected static Sprite Art(string name)
     {
-        asset.name = name;
-        return asset;
+        var sprite = Sprite.Create(null, new Rect(0, 0, 10, 10), Vector2.zero);
+        sprite.name = name;
+        return sprite;
     }
 
     protected static T Add<T>(GameObject gameObject, params (string field, object value)[] fields) where T : Component
     {
         var component = gameObject.AddComponent<T>();
-        foreach (var (field, value) in fields)
-        {
-            Host.SetField(component, field, value);
-        }
-
+        Set(component, fields);
         return component;
     }
 
@@ -65,7 +54,7 @@ public abstract class MapTest : GameTest
 
     protected static GameObject Icon(string resource, GameObject button)
     {
-        var icon = Add<HiddenObjectIcon>(new GameObject("Icon"), ("objectResource", Res(resource))).gameObject;
+        var icon = Add<HiddenObjectIcon>(new GameObject("Icon"), ("objectResource", Asset<Resource>(resource))).gameObject;
         icon.transform.SetParent(button.transform);
         return icon;
     }
@@ -82,12 +71,6 @@ public abstract class MapTest : GameTest
 
     protected LevelButton NewLevelButton(string scene, string after, Transform parent = null) =>
         WithStars(Add<LevelButton>(UiButton(scene, parent), ("_levelScene", scene), ("_activeAfterLevel", after)));
-
-    protected static void MainCamera()
-    {
-        var camera = new GameObject("Camera") {tag = "MainCamera"};
-        camera.AddComponent<Camera>();
-    }
 
     protected static TextMeshProUGUI TooltipText()
     {

@@ -2,6 +2,7 @@ using System.Linq;
 using Belmera.Common;
 using Belmera.Common.Audio;
 using Belmera.Common.Events;
+using Belmera.Game.Resources;
 using Map;
 using TMPro;
 using UnityEngine;
@@ -65,7 +66,7 @@ public class MapTests : MapTest
                 .Append(Add<StarsCheck>(UiButton("Stars"), ("_starsToActivate", 7)).gameObject)
                 .Append(Check("Bonus map", "Level 9")).Append(Add<ComicsButton>(UiButton("Comics"), ("comicsNum", "2")).gameObject).ToArray();
             icon = Icon("hidden2", buttons[1]);
-            Add<BonusLevelButton>(buttons[3], ("_levelScene", "Level bonus 1"), ("_metaResource", Res("meta1")));
+            Add<BonusLevelButton>(buttons[3], ("_levelScene", "Level bonus 1"), ("_metaResource", Asset<Resource>("meta1")));
             buttons[5].AddComponent<BonusMapButton>();
         });
         Host.RunFrame();
@@ -105,7 +106,7 @@ public class MapTests : MapTest
                 Add<StarsCheck>(UiButton("Stars"), ("_starsToActivate", 12)).gameObject, UiButton("Bonus"),
                 NewLevelButton("Level 6", "Level 6").gameObject
             };
-            WithStars(Add<BonusLevelButton>(buttons[3], ("_levelScene", "Level 3"), ("_metaResource", Res("meta2"))));
+            WithStars(Add<BonusLevelButton>(buttons[3], ("_levelScene", "Level 3"), ("_metaResource", Asset<Resource>("meta2"))));
             icons = new[] {Icon("hidden1", levels[0].gameObject), Icon("hidden2", buttons[0])};
         });
         Host.RunFrame();

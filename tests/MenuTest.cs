@@ -56,18 +56,6 @@ public abstract class MenuTest : GameTest
         return component;
     }
 
-    protected static T Window<T>(string name, params (string field, object value)[] fields) where T : Window
-    {
-        var window = Create<T>(name, fields);
-        var panel = new GameObject(name + " panel");
-        panel.transform.SetParent(window.transform);
-        panel.SetActive(false);
-        Host.SetField(window, "_window", panel);
-        return window;
-    }
-
-    protected static bool Shown(Window window) => Host.GetField<GameObject>(window, "_window").activeSelf;
-
     protected static Button Button(Action onClick = null)
     {
         var button = Ui<Button>("Button");

@@ -14,7 +14,7 @@ using UnityEngine;
 /// <summary>
 /// A started level: a camera, a level whose goal (100 gold) is unmet, the Main Base at (-4, 0).
 /// </summary>
-public abstract class TaskLevelTest : GameTest
+public abstract class TaskLevelTest : LevelSceneTest
 {
     protected readonly WorkerResource Worker;
     protected readonly Resource Wood;
@@ -30,29 +30,19 @@ public abstract class TaskLevelTest : GameTest
 
     protected TaskLevelTest()
     {
-        Worker = Make<WorkerResource>("worker");
-        Wood = Make<Resource>("wood");
-        Gold = Make<Resource>("gold");
+        Worker = Asset<WorkerResource>("worker");
+        Wood = Asset<Resource>("wood");
+        Gold = Asset<Resource>("gold");
     }
 
-    protected static T Make<T>(string name) where T : ScriptableObject
-    {
-        var asset = ScriptableObject.CreateInstance<T>();
-        asset.name = name;
-        return asset;
-    }
-
+    /// <summary>
+    /// Starts the level with its Main Base and the test's objects, and runs until it has started.
+    /// </summary>
     protected void StartLevel(Action build)
     {
-        StartScene("Level 1", () =>
+        Config = LevelConfig(Goal(Gold, 100), new LevelGoal[0]);
+        StartLevelScene(Config, () =>
         {
-            Create<Camera>("Camera").tag = "MainCamera";
-            var goal = Make<LevelGoal>("goal");
-            Set(goal, ("_resource", Gold), ("_neededCount", 100));
-            Config = Make<ValderaLevelConfig>("config");
-            Set(Config, ("_levelEndTrigger", Make<Belmera.Game.Level.LevelWonTrigger>("won")), ("_winConditions", new[] {goal}),
-                ("_bonusTaskTrigger", new object[0]), ("_dialogs", new object[0]), ("_tutorials", new object[0]));
-            Create<ValderaLevel>("Level", ("_levelConfig", Config));
             Base = Point("Base", -4, 0);
             Base.tag = "Main Base";
             build();
@@ -81,14 +71,6 @@ public abstract class TaskLevelTest : GameTest
         });
     }
 
-    protected static void Set(object target, params (string field, object value)[] fields)
-    {
-        foreach (var (field, value) in fields)
-        {
-            Host.SetField(target, field, value);
-        }
-    }
-
     protected static NavGraphPoint Point(string name, float x, float y, params NavGraphPoint[] neighbours)
     {
         var point = Create<NavGraphPoint>(name, ("_neighbours", neighbours));
@@ -98,14 +80,12 @@ public abstract class TaskLevelTest : GameTest
 
     protected static Task MakeTask(string name, params (Resource resource, float count)[] costs)
     {
-        var task = Make<Task>(name);
-        Set(task, ("_taskDescription", "task_" + name), ("_costs", costs.Select(c =>
+        return Asset<Task>(name, ("_taskDescription", "task_" + name), ("_costs", costs.Select(c =>
         {
             var cost = new TaskCost();
             Set(cost, ("_resource", c.resource), ("_resourceCount", c.count));
             return cost;
         })));
-        return task;
     }
 
     /// <summary>
@@ -136,11 +116,6 @@ public abstract class TaskLevelTest : GameTest
         var component = worker.AddComponent<WorkerComponent>();
         Host.SetField(component, "_resource", kind);
         return component;
-    }
-
-    protected static void Give(Resource resource, float count)
-    {
-        Belmera.Game.Level.Level.Instance.ModifyResourceCount(new ResourceValue {Resource = resource, Count = count});
     }
 
     protected static float Count(Resource resource)

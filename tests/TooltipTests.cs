@@ -29,7 +29,7 @@ public class TooltipTests : TaskLevelTest
     }
 
     private static string Text => Tooltip.Instance.GetComponentInChildren<TextMeshProUGUI>(true).text;
-    private static bool Shown => Tooltip.Instance.gameObject.activeSelf;
+    private new static bool Shown => Tooltip.Instance.gameObject.activeSelf;
 
     private void StartWood()
     {
