@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Belmera.Game.Bonuses.LevelObjectBonuses.Speed;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Runner;
 using Belmera.Game.NavGraph;
@@ -104,5 +105,39 @@ public class TaskTests : TaskLevelTest
         Click(Tree);
         Click(Tree);
         Assert.Equal((0f, 0f), (Count(Wood), Count(Worker)));
+    }
+
+    [Fact]
+    public void AWorkerSpeedBonusHalvesTheWorkTime()
+    {
+        StartForest(MakeTask("chop", (Worker, 1)), () => Host.SetField(TreeWork, "_workTime", 2f));
+        NewBonus<WorkerSpeedBonus>("Work", 2f, 100f).Activate();
+
+        Click(Tree);
+
+        Assert.True(Host.RunUntil(() => Hand.GetComponent<LevelObject>().CurrentStateName == "Work", 10));
+        var start = Time.time;
+        Assert.True(Host.RunUntil(() => Tree.CurrentStateName == "Stump", 10));
+        Assert.InRange(Time.time - start, 0.9f, 1.1f);
+    }
+
+    [Fact]
+    public void TheBackpackBonusAlsoGivesTheRewardWhenTheBackpackIsAttachedUntilItsDetach()
+    {
+        var bonus = NewBonus<RunnerSpeedBonus>("Backpack", 1f, 4f);
+        StartForest(MakeTask("chop", (Worker, 1)), () => Create<BackpackBonusController>("Backpack", ("backpackBonus", bonus)));
+        var gold = new List<float>();
+        Listen<RunnerBackpackEvent>(e => gold.Add(Count(Gold)));
+        bonus.Activate();
+
+        Click(Tree);
+        Assert.True(Host.RunUntil(() => Hand.CurrentTask == null, 10));
+        Tree.CurrentStateName = "Tree";
+        Click(Tree);
+        Assert.True(Host.RunUntil(() => Hand.CurrentTask == null, 10));
+
+        Assert.Equal(new[] {5f, 10f}, gold);
+        Assert.Equal(15f, Count(Gold));
+        Assert.Empty(Host.Errors);
     }
 }
