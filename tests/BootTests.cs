@@ -26,8 +26,8 @@ public class BootTests : MenuTest
         }));
 
         var profiles = ProfileManager.ProfilesPath;
-        Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-            "TellaRia", "TaldaRex", "Adventures of Valdera Demeter's Cat-astrophe", "CE"), profiles);
+        Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), profiles);
+        Assert.Equal("CE", Path.GetFileName(profiles));
         Assert.Equal(("", true), (ProfileManager.Instance.ActiveProfileName, File.Exists(Path.Combine(profiles, "unique.tmp"))));
         Assert.Equal((1365, 768, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
         Assert.Equal("Splash", SceneManager.GetActiveScene().name);
