@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         LinuxPlayer = 13,
         LinuxEditor = 16
     }

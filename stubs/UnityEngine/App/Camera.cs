@@ -19,8 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get; set; } = true;
-
         public float orthographicSize { get; set; } = 5f;
 
         /// <summary>Screen (0,0) is the bottom-left pixel; z is the distance in front of the camera.</summary>

@@ -48,19 +48,9 @@ namespace UnityEngine
             return _gameObject.CompareTag(tag);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return _gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -76,11 +66,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return _gameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()

@@ -11,10 +11,6 @@ namespace UnityEngine
         internal bool _dontDestroyOnLoad;
         private string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, new Type[0])
         {
         }
@@ -35,11 +31,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return (Transform)_components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public string tag
@@ -160,13 +151,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> result = new List<T>();
-            CollectOwn(result);
-            return result.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -176,11 +160,6 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default;
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         /// <summary>
@@ -220,11 +199,6 @@ namespace UnityEngine
                     result.Add(found);
                 }
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
         }
 
         public T GetComponentInParent<T>(bool includeInactive)

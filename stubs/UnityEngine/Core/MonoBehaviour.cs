@@ -37,15 +37,5 @@ namespace UnityEngine
                 CoroutineScheduler.Stop(routine);
             }
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            CoroutineScheduler.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            CoroutineScheduler.StopAll(this);
-        }
     }
 }

@@ -86,11 +86,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, null, null);
-        }
-
         private static bool CompareBaseObjects(Object lhs, Object rhs)
         {
             bool lhsNull = ReferenceEquals(lhs, null);

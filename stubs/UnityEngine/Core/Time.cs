@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return s_inFixedStep ? s_fixedDeltaTime : s_deltaTime; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)s_unscaledTime; }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return s_unscaledDeltaTime; }
@@ -42,17 +37,6 @@ namespace UnityEngine
         {
             get { return s_timeScale; }
             set { s_timeScale = value < 0f ? 0f : value; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return s_fixedDeltaTime; }
-            set { s_fixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
-        }
-
-        public static int frameCount
-        {
-            get { return s_frameCount; }
         }
 
         internal static void ResetState()

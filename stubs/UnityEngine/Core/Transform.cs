@@ -49,12 +49,6 @@ namespace UnityEngine
             set { _localPosition = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return _localRotation; }
-            set { _localRotation = value; }
-        }
-
         public Vector3 localScale
         {
             get { return _localScale; }

@@ -28,11 +28,6 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void RemoveDelegate(Delegate listener)
-        {
-            _listeners.RemoveAll(d => d.Equals(listener));
-        }
-
         /// <summary>A copy, so listeners added or removed while invoking take effect next time.</summary>
         protected Delegate[] Listeners()
         {
@@ -46,11 +41,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddDelegate(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveDelegate(call);
         }
 
         public void Invoke()
@@ -69,11 +59,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddDelegate(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveDelegate(call);
         }
 
         public void Invoke(T0 arg0)

@@ -24,21 +24,6 @@ namespace UnityEngine
             return s_keysDown.Contains(key);
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button >= 0 && button < 3 && s_down[button];
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button >= 0 && button < 3 && s_up[button];
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button >= 0 && button < 3 && (s_held[button] || s_down[button]);
-        }
-
         internal static void PressKey(KeyCode key)
         {
             s_pendingKeys.Add(key);

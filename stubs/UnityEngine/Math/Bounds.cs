@@ -16,25 +16,6 @@ namespace UnityEngine
 
         public Vector3 center { get => _center; set => _center = value; }
         public Vector3 size { get => _extents * 2f; set => _extents = value * 0.5f; }
-        public Vector3 extents { get => _extents; set => _extents = value; }
-        public Vector3 min => _center - _extents;
-        public Vector3 max => _center + _extents;
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds other)
-        {
-            return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y
-                   && min.z <= other.max.z && max.z >= other.min.z;
-        }
-
-        public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 
         public bool Equals(Bounds other) => _center.Equals(other._center) && _extents.Equals(other._extents);
         public override bool Equals(object other) => other is Bounds b && Equals(b);

@@ -19,12 +19,6 @@ namespace UnityEngine
             _height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-        {
-        }
-
-        public float x { get => _x; set => _x = value; }
-        public float y { get => _y; set => _y = value; }
         public float width { get => _width; set => _width = value; }
         public float height { get => _height; set => _height = value; }
 
@@ -32,16 +26,6 @@ namespace UnityEngine
         public float yMin => Math.Min(_y, _y + _height);
         public float xMax => Math.Max(_x, _x + _width);
         public float yMax => Math.Max(_y, _y + _height);
-
-        public Vector2 position
-        {
-            get => new Vector2(_x, _y);
-            set
-            {
-                _x = value.x;
-                _y = value.y;
-            }
-        }
 
         public Vector2 size
         {
@@ -53,17 +37,8 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 center => new Vector2(_x + _width / 2f, _y + _height / 2f);
         public Vector2 min => new Vector2(xMin, yMin);
         public Vector2 max => new Vector2(xMax, yMax);
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 
         public bool Equals(Rect other) => _x.Equals(other._x) && _y.Equals(other._y) && _width.Equals(other._width) && _height.Equals(other._height);
         public override bool Equals(object other) => other is Rect r && Equals(r);

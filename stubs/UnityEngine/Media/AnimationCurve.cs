@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField] private float _time;
         [SerializeField] private float _value;
 
-        public Keyframe(float time, float value)
-        {
-            _time = time;
-            _value = value;
-        }
-
         public float time { get => _time; set => _time = value; }
         public float value { get => _value; set => _value = value; }
     }
@@ -26,36 +20,6 @@ namespace UnityEngine
 
         public AnimationCurve()
         {
-        }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])_keys.Clone(); }
-            set
-            {
-                _keys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0];
-                Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-            }
-        }
-
-        public int length
-        {
-            get { return _keys.Length; }
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         /// <summary>Linear between keys; before the first or after the last key, that key's value.</summary>

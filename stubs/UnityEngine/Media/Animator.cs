@@ -25,7 +25,6 @@ namespace UnityEngine
         [NonSerialized] private string _currentState;
         [NonSerialized] private string _lastTrigger;
         [NonSerialized] private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        [NonSerialized] private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 
         public void Play(string stateName)
         {
@@ -45,16 +44,6 @@ namespace UnityEngine
         public float GetFloat(string name)
         {
             return _floats.TryGetValue(name, out float value) ? value : 0f;
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            _bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return _bools.TryGetValue(name, out bool value) && value;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

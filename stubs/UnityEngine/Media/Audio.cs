@@ -54,7 +54,6 @@ namespace UnityEngine
 
         public AudioClip clip { get => _clip; set => _clip = value; }
         public float volume { get => _volume; set => _volume = Mathf.Clamp01(value); }
-        public float pitch { get => _pitch; set => _pitch = value; }
         public bool loop { get => _loop; set => _loop = value; }
         public bool mute { get => _mute; set => _mute = value; }
 
@@ -85,10 +84,6 @@ namespace UnityEngine
         public void Stop()
         {
             _playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
         }
     }
 }

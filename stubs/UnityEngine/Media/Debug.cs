@@ -14,19 +14,9 @@ namespace UnityEngine
             Write("", message, null);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write("", message, context);
-        }
-
         public static void LogWarning(object message)
         {
             Write("Warning: ", message, null);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            Write("Warning: ", message, context);
         }
 
         public static void LogError(object message)

@@ -49,16 +49,6 @@ namespace UnityEngine
             Record(new GizmoRecord("WireSphere", center, center, Vector3.zero, radius, color));
         }
 
-        public static void DrawLine(Vector3 from, Vector3 to)
-        {
-            Record(new GizmoRecord("Line", from, to, Vector3.zero, 0f, color));
-        }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-            Record(new GizmoRecord("WireCube", center, center, size, 0f, color));
-        }
-
         private static void Record(GizmoRecord record)
         {
             if (s_inPass)

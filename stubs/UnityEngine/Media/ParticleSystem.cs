@@ -7,19 +7,9 @@ namespace UnityEngine
     {
         [NonSerialized] private bool _playing;
 
-        public bool isPlaying
-        {
-            get { return _playing && gameObject.activeInHierarchy; }
-        }
-
         public void Play()
         {
             _playing = true;
-        }
-
-        public void Stop()
-        {
-            _playing = false;
         }
     }
 }

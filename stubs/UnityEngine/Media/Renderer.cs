@@ -43,8 +43,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
 
-        public Color color { get; set; } = Color.white;
-
         /// <summary>The sprite's box scaled by the transform, around the transform position.</summary>
         public override Bounds bounds
         {

@@ -40,11 +40,6 @@ namespace UnityEngine
             get { return _rect; }
         }
 
-        public Vector2 pivot
-        {
-            get { return _pivot; }
-        }
-
         public float pixelsPerUnit
         {
             get { return _pixelsPerUnit; }

@@ -29,10 +29,6 @@ namespace UnityEngine
         private int _height;
         internal byte[] _pixels = new byte[0];
 
-        private Texture2D()
-        {
-        }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }

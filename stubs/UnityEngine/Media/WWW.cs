@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly byte[] _bytes = new byte[0];
         private readonly string _error;
@@ -29,21 +29,6 @@ namespace UnityEngine
 
         public string url { get; }
 
-        public byte[] bytes
-        {
-            get { return _bytes; }
-        }
-
-        public string error
-        {
-            get { return _error; }
-        }
-
-        public bool isDone
-        {
-            get { return true; }
-        }
-
         public override bool keepWaiting
         {
             get { return false; }
@@ -56,10 +41,6 @@ namespace UnityEngine
             {
                 texture.Resize(8, 8);
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

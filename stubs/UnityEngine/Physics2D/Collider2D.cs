@@ -5,18 +5,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-
         public Vector2 offset { get; set; }
-
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 half = HalfExtents();
-                return new Bounds(WorldCenter(), new Vector3(half.x * 2f, half.y * 2f, 0f));
-            }
-        }
 
         internal Vector3 WorldCenter()
         {
@@ -128,12 +117,6 @@ namespace UnityEngine
         {
             new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f)
         };
-
-        public Vector2[] points
-        {
-            get { return (Vector2[])_points.Clone(); }
-            set { _points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
 
         internal override Vector2 LocalShapeCenter()
         {

@@ -42,17 +42,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_running.ToArray())
-            {
-                if (c.m_Owner == owner && c.m_Routine == routine)
-                {
-                    Stop(c);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_running.ToArray())

@@ -406,12 +406,6 @@ namespace UnityEngine
             get { return Debug.s_errors.AsReadOnly(); }
         }
 
-        /// <summary>Every logged message, errors included.</summary>
-        public static IReadOnlyList<string> Logs
-        {
-            get { return Debug.s_logs.AsReadOnly(); }
-        }
-
         /// <summary>The texture last set with Cursor.SetCursor; null for the system cursor.</summary>
         public static Texture2D CursorTexture
         {

@@ -16,16 +16,10 @@ namespace UnityEngine.SceneManagement
         {
             get { return _name ?? ""; }
         }
-
-        public bool isLoaded
-        {
-            get { return _handle != 0 && _handle == SceneManager.s_activeScene._handle; }
-        }
     }
 
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 }

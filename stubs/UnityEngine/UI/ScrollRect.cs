@@ -15,12 +15,6 @@ namespace UnityEngine.UI
             set { _normalizedPosition = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y)); }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return _normalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, _normalizedPosition.y); }
-        }
-
         public float verticalNormalizedPosition
         {
             get { return _normalizedPosition.y; }

@@ -3,12 +3,5 @@ namespace UnityEngine.UI
 {
     public class Scrollbar : Selectable
     {
-        [SerializeField] private float _value;
-
-        public float value
-        {
-            get { return _value; }
-            set { _value = Mathf.Clamp01(value); }
-        }
     }
 }

@@ -7,15 +7,6 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        [SerializeField] private Sprite _highlightedSprite;
-        [SerializeField] private Sprite _pressedSprite;
-        [SerializeField] private Sprite _selectedSprite;
-        [SerializeField] private Sprite _disabledSprite;
-
-        public Sprite highlightedSprite { get => _highlightedSprite; set => _highlightedSprite = value; }
-        public Sprite pressedSprite { get => _pressedSprite; set => _pressedSprite = value; }
-        public Sprite selectedSprite { get => _selectedSprite; set => _selectedSprite = value; }
-        public Sprite disabledSprite { get => _disabledSprite; set => _disabledSprite = value; }
     }
 
     [RequireComponent(typeof(RectTransform))]

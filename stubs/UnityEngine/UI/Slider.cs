@@ -17,26 +17,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue
-        {
-            get { return _minValue; }
-            set
-            {
-                _minValue = value;
-                Set(_value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return _maxValue; }
-            set
-            {
-                _maxValue = value;
-                Set(_value);
-            }
-        }
-
         public float value
         {
             get { return _value; }

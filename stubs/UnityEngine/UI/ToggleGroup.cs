@@ -22,15 +22,6 @@ namespace UnityEngine.UI
             return result;
         }
 
-        public bool AnyTogglesOn()
-        {
-            foreach (Toggle toggle in ActiveToggles())
-            {
-                return true;
-            }
-            return false;
-        }
-
         internal bool AnyOtherOn(Toggle except)
         {
             foreach (Toggle toggle in ActiveToggles())
