@@ -9,7 +9,9 @@ using Belmera.Game.NavGraph;
 using Belmera.Game.Resources;
 using Belmera.Game.TaskManagement;
 using Level;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A started level: a camera, a level whose goal (100 gold) is unmet, the Main Base at (-4, 0).
@@ -131,5 +133,21 @@ public abstract class TaskLevelTest : LevelSceneTest
     protected static void Listen<T>(Action<T> listener)
     {
         EventManager.Instance.AddEventListener(listener);
+    }
+
+    /// <summary>
+    /// The tooltip in a 1024x768 canvas over the screen, with 200x100 backgrounds.
+    /// </summary>
+    protected static void MakeTooltip()
+    {
+        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
+        canvas.transform.position = new Vector3(512, 384, 0);
+        ((RectTransform) canvas.transform).sizeDelta = new Vector2(1024, 768);
+        var tooltip = new GameObject("Tooltip");
+        tooltip.transform.SetParent(canvas.transform);
+        tooltip.AddComponent<Image>();
+        new GameObject("Text").AddComponent<TextMeshProUGUI>().transform.SetParent(tooltip.transform);
+        var sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), Vector2.one / 2, 100);
+        Host.SetField(tooltip.AddComponent<Tooltip>(), "_sprites", new[] {sprite, sprite, sprite});
     }
 }

@@ -88,7 +88,7 @@ public class TaskTests : TaskLevelTest
     public void TasksAreRefusedWhenUnaffordableRestrictedOrBusy()
     {
         var chop = MakeTask("chop", (Worker, 1), (Wood, 2));
-        StartForest(chop, () => TooltipTests.MakeTooltip());
+        StartForest(chop, () => MakeTooltip());
         var missing = new List<string>();
         Listen<NoResourceEvent>(e => missing.Add(e.Target.name));
         Give(Wood, 1);

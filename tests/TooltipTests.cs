@@ -12,22 +12,6 @@ public class TooltipTests : TaskLevelTest
 
     private readonly TooltipComponent.TooltipState _tip = new TooltipComponent.TooltipState();
 
-    /// <summary>
-    /// The tooltip in a 1024x768 canvas over the screen, with 200x100 backgrounds.
-    /// </summary>
-    public static void MakeTooltip()
-    {
-        var canvas = new GameObject("Canvas").AddComponent<Canvas>();
-        canvas.transform.position = new Vector3(512, 384, 0);
-        ((RectTransform) canvas.transform).sizeDelta = new Vector2(1024, 768);
-        var tooltip = new GameObject("Tooltip");
-        tooltip.transform.SetParent(canvas.transform);
-        tooltip.AddComponent<Image>();
-        new GameObject("Text").AddComponent<TextMeshProUGUI>().transform.SetParent(tooltip.transform);
-        var sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), Vector2.one / 2, 100);
-        Host.SetField(tooltip.AddComponent<Tooltip>(), "_sprites", new[] {sprite, sprite, sprite});
-    }
-
     private static string Text => Tooltip.Instance.GetComponentInChildren<TextMeshProUGUI>(true).text;
     private new static bool Shown => Tooltip.Instance.gameObject.activeSelf;
 

@@ -1,15 +1,10 @@
-// Stand-in for the Unity engine: ParticleSystem, playing or not (no particles).
-using System;
-
+// Stand-in for the Unity engine: ParticleSystem, which plays nothing here.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        [NonSerialized] private bool _playing;
-
         public void Play()
         {
-            _playing = true;
         }
     }
 }

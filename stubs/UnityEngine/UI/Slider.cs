@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Slider, a value clamped to its range that reports changes.
+// Stand-in for the Unity engine: Slider, a value clamped to 0..max that reports changes.
 using System;
 using UnityEngine.Events;
 
@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float _minValue;
         [SerializeField] private float _maxValue = 1f;
         [SerializeField] private float _value;
 
@@ -25,7 +24,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float clamped = Mathf.Clamp(input, Math.Min(_minValue, _maxValue), Math.Max(_minValue, _maxValue));
+            float clamped = Mathf.Clamp(input, 0f, _maxValue);
             if (_value == clamped)
             {
                 return;
