@@ -50,13 +50,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>AddComponent adds the named components first when the GameObject lacks them.</summary>
+    /// <summary>AddComponent adds the named component first when the GameObject lacks them.</summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
