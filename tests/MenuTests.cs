@@ -330,11 +330,8 @@ public class MenuTests : MenuTest
         Assert.Empty(Host.Errors);
     }
 
-    private string Documents()
-    {
-        Directory.CreateDirectory(Path.Combine(Folder, "Documents"));
-        return Path.Combine(Folder, "Documents", "Program");
-    }
+    // The home folder has no Documents folder yet: saving makes it.
+    private string Documents() => Path.Combine(Folder, "Documents", "Program");
 
     [Fact]
     public void WallpapersLoadInTurnWrapAndAreSavedToTheDocuments()

@@ -77,7 +77,7 @@ namespace Main
 
 		public void SaveWallpaper()
 		{
-			string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify);
 			// On macOS the Personal folder is the home directory, so Documents is appended.
 			if (Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
