@@ -103,11 +103,15 @@ public class MenuTests : MenuTest
         }, "Anna", () =>
         {
             File.WriteAllText(Path.Combine(Folder, "profile_Eve.xml"), "not a profile");
+            var anna = ActivateProfile("Anna");
+            (anna.SoundVolume, anna.MusicVolume) = (0.6f, 0.7f);
             var bob = ActivateProfile("Bob");
             bob.SoundVolume = 0.3f;
             bob.MusicVolume = 0.4f;
             bob.Fullscreen = true;
         });
+        // The saved volumes and the game's cursor are in force from the start.
+        Assert.Equal((0.6f, 0.7f, _gameCursor), (SoundVolume, Music.volume, Host.CursorTexture));
         var add = Host.GetField<Button>(profiles, "_addPlayer");
         var delete = Host.GetField<Button>(profiles, "_deletePlayer");
 

@@ -19,6 +19,8 @@ namespace GameCursor
         protected override void Init()
         {
             EventManager.Instance.AddEventListener<CursorButtonEvent>(OnCursorButtonEvent);
+            ValderaPlayerProfile.Initialize();
+            UpdateSystemCursor();
         }
 
         protected override void OnDestroy()

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Belmera.Common.Profiles;
 using Belmera.Utils.Singleton;
 using UnityEngine;
 
@@ -23,6 +24,12 @@ namespace Belmera.Common.Audio
         {
             _music = gameObject.AddComponent<AudioSource>();
             _music.loop = true;
+            var profile = ProfileManager.Instance.GetActiveProfile<PlayerProfile>();
+            if (profile != null)
+            {
+                SetSoundVolume(profile.SoundVolume);
+                SetMusicVolume(profile.MusicVolume);
+            }
         }
 
         /// <summary>
