@@ -54,8 +54,13 @@ public class TooltipTests : TaskLevelTest
         Host.SetField(Config, "_restrictedTasks", new object[0]);
         Give(Wood, 1);
         Click(Tree);
-        Assert.Equal("Not enough resources:<sprite=\"worker\" index=0>\n<sprite=\"wood\" index=0><color=#C81200>1</color>", Text);
-        Host.Run(0.9f);
+        const string shortfall = "Not enough resources:<sprite=\"worker\" index=0>\n<sprite=\"wood\" index=0><color=#C81200>1</color>";
+        Assert.Equal(shortfall, Text);
+        Host.Run(0.3f);
+        // A resource change keeps the form and the hide timed from the opening.
+        Give(Gold, 1);
+        Assert.Equal(shortfall, Text);
+        Host.Run(0.6f);
         Assert.True(Shown);
         Host.Run(0.2f);
         Assert.False(Shown);

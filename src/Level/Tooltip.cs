@@ -43,6 +43,7 @@ namespace Level
         private LevelObject _levelObject;
         private Task _task;
         private Transform _targetTransform;
+        private bool _isNoResources;
 
         /// <summary>
         /// The tooltip starts inactive and only appears when one of the Show overloads is called.
@@ -250,10 +251,23 @@ namespace Level
 
         private void OnResourceValueEvent(ResourceValueEvent resourceValueEvent)
         {
-            if (_levelObject != null)
+            if (_levelObject == null)
+            {
+                return;
+            }
+
+            if (!_isNoResources)
             {
                 Show(_levelObject, _task, _targetTransform, refreshOnly: true);
+                return;
             }
+
+            // The no-resources form keeps the hide timed from its opening, not from this refresh.
+            var hideCoroutine = _hideCoroutine;
+            _hideCoroutine = null;
+            Show(_levelObject, _task, true, _targetTransform, true);
+            StopCoroutine(_hideCoroutine);
+            _hideCoroutine = hideCoroutine;
         }
 
         /// <summary>
@@ -350,6 +364,7 @@ namespace Level
         public void Show(LevelObject levelObject, Task task, Transform targetTransform = null, bool refreshOnly = false)
         {
             _levelObject = levelObject;
+            _isNoResources = false;
             _task = task;
             _targetTransform = targetTransform;
             var text = "";
@@ -417,6 +432,7 @@ namespace Level
             bool refreshOnly = false)
         {
             _levelObject = levelObject;
+            _isNoResources = isNoResources;
             _task = task;
             _targetTransform = targetTransform;
             var text = "";
