@@ -46,7 +46,7 @@ public class HintTests : TaskLevelTest
             Create<UpgradeIndicatorDrawer>("Drawer", ("_icon", icon), ("_tasks", new[] {_chop}));
         });
 
-        Tree.CurrentStateName = "Tree";
+        // From the start: the tree's hint is hidden while the rock bars its way, and it has a badge.
         Host.RunFrame();
         var badge = Object.FindObjectsOfType<UpgradeIndicator>().Single().GetComponent<Image>();
         Assert.Equal((false, _no, new Vector3(752, 564, 0)), (_hint.enabled, badge.sprite, badge.transform.position));
@@ -83,7 +83,7 @@ public class HintTests : TaskLevelTest
             }
 
             marks = Create<QuestMarkDrawer>("Marks", ("questIcon", new GameObject("Mark")));
-            Host.SetField(Tree.gameObject.AddComponent<QuestObjectComponent>(), "hideInStates", new[] {"Stump"});
+            Host.SetField(Tree.gameObject.AddComponent<QuestObjectComponent>(), "hideInStates", new[] {"Tree"});
             Set(Tree.gameObject.AddComponent<ScalableObject>(), ("targetState", "Stump"), ("targetScale", Vector3.one * 2));
             view = Create<Text>("View");
             Host.SetField(view.gameObject.AddComponent<LevelObjectView>(), "levelObject", Tree);
@@ -95,9 +95,10 @@ public class HintTests : TaskLevelTest
         Assert.Equal(4, trees.Count(tree => Host.GetField<bool>(tree.GetComponent<AdvancedHighlight>(), "_glow")));
         Assert.All(trees, tree => Assert.Equal(glow, tree.GetComponent<SpriteRenderer>().sharedMaterial));
         var mark = marks.transform.GetChild(0).gameObject;
-        Assert.Equal((true, false), (mark.activeSelf, _hint.enabled));
+        // The mark is hidden in the state the tree starts in, and the view shows that state.
+        Assert.Equal((false, false, "Tree"), (mark.activeSelf, _hint.enabled, view.text));
         Tree.CurrentStateName = "Stump";
-        Assert.Equal((plain, false), (_hint.sharedMaterial, mark.activeSelf));
+        Assert.Equal((plain, true), (_hint.sharedMaterial, mark.activeSelf));
         Assert.Equal(("Stump", Vector3.one * 2), (view.text, Tree.transform.localScale));
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Common.Profiles;
+using Belmera.Game.LevelObject;
 using Belmera.Game.Resources;
 using Belmera.Utils.Singleton;
 using UnityEngine;
@@ -26,7 +27,7 @@ namespace Belmera.Game.Level
         public LevelConfig LevelConfig => _levelConfig;
 
         /// <summary>
-        /// Becoming true raises LevelEvent LevelStart.
+        /// Becoming true raises LevelEvent LevelStart, then each level object's LevelObjectEvent.
         /// </summary>
         public bool Started
         {
@@ -38,6 +39,12 @@ namespace Belmera.Game.Level
                 if (start)
                 {
                     EventManager.Instance.DispatchEvent(new LevelEvent(LevelEventType.LevelStart, this));
+                    // Each level object announces the state it starts in, as a change of state does.
+                    foreach (var levelObject in FindObjectsOfType<LevelObject.LevelObject>())
+                    {
+                        EventManager.Instance.DispatchEvent(
+                            new LevelObjectEvent(LevelObjectEventType.LevelObjectCurrentStateChanged, levelObject));
+                    }
                 }
             }
         }
