@@ -13,8 +13,10 @@ public class BootTests : MenuTest
     [Fact]
     public void TheFirstSceneSetsUpProfilesLockAndScreenThenLoadsSplashUnderTheOverlay()
     {
+        // With the test's profile live, the game points the profiles at the shared folder but
+        // writes nothing there.
         SetProfilesInitialized(false);
-        RegisterBoot();
+        RegisterBoot(before: () => ActivateProfile());
         Host.Start("Boot");
         var progress = Host.GetField<Image>(Preloader.Instance, "_progress");
         var fills = new List<float>();
@@ -28,7 +30,7 @@ public class BootTests : MenuTest
         var profiles = ProfileManager.ProfilesPath;
         Assert.StartsWith(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), profiles);
         Assert.Equal("CE", Path.GetFileName(profiles));
-        Assert.Equal(("", true), (ProfileManager.Instance.ActiveProfileName, File.Exists(Path.Combine(profiles, "unique.tmp"))));
+        Assert.True(File.Exists(Path.Combine(Folder, "unique.tmp")));
         Assert.Equal((1365, 768, FullScreenMode.Windowed), (Screen.width, Screen.height, Screen.fullScreenMode));
         Assert.Equal("Splash", SceneManager.GetActiveScene().name);
         // The load fills the bar up to half, then a timed fill completes it.

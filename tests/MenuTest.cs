@@ -23,13 +23,14 @@ public abstract class MenuTest : GameTest
         {
             before?.Invoke();
             var loading = new GameObject("Loading").transform;
+            // The lock is taken at the profiles folder of the moment, before the game points it elsewhere.
+            new GameObject("ScreensizeManager").AddComponent<ScreensizeManager>();
             LoadingText = new GameObject("Text");
             LoadingText.transform.SetParent(loading);
             LoadingText.SetActive(false);
             var preloader = Create<Preloader>("Preloader", ("_text", LoadingText));
             Host.SetField(preloader, "_progress", Ui<Image>("Progress", preloader.transform));
             preloader.transform.SetParent(loading);
-            new GameObject("ScreensizeManager").AddComponent<ScreensizeManager>();
             Create<SceneSwitcher>("SceneSwitcher", ("_defaultScene", "Map"));
         });
         Host.RegisterScene("Splash", () => splash?.Invoke());

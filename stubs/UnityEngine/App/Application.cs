@@ -7,10 +7,10 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        OSXEditor,
+        OSXPlayer,
+        LinuxPlayer,
+        LinuxEditor
     }
 
     public static class Application

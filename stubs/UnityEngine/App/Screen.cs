@@ -3,19 +3,14 @@ namespace UnityEngine
 {
     public enum FullScreenMode
     {
-        FullScreenWindow = 1,
-        Windowed = 3
+        FullScreenWindow,
+        Windowed
     }
 
     public struct Resolution
     {
         public int width { get; set; }
         public int height { get; set; }
-
-        public override string ToString()
-        {
-            return width + " x " + height;
-        }
     }
 
     public static class Screen

@@ -107,9 +107,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (GetComponent(require.m_Type0) == null)
+                if (GetComponent(require._requiredComponent) == null)
                 {
-                    AddComponent(require.m_Type0);
+                    AddComponent(require._requiredComponent);
                 }
             }
             return AddComponentRaw(componentType);

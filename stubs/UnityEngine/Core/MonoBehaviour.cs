@@ -24,7 +24,7 @@ namespace UnityEngine
             }
             if (!IsAlive || !gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: '" + name + "' is inactive.");
                 return null;
             }
             return CoroutineScheduler.Start(this, routine, null);

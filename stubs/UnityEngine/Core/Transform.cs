@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             if (index < 0 || index >= _children.Count)
             {
-                throw new UnityException("Transform child out of bounds");
+                throw new ArgumentOutOfRangeException(nameof(index));
             }
             return _children[index];
         }

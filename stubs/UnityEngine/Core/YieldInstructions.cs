@@ -10,11 +10,11 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction
     {
-        internal readonly float m_Seconds;
+        internal readonly float _seconds;
 
         public WaitForSeconds(float seconds)
         {
-            m_Seconds = seconds;
+            _seconds = seconds;
         }
     }
 
@@ -83,42 +83,40 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        internal float m_Progress;
-        internal bool m_IsDone;
+        internal float _progress;
+        internal bool _isDone;
 
         public float progress
         {
-            get { return m_Progress; }
+            get { return _progress; }
         }
 
         public bool isDone
         {
-            get { return m_IsDone; }
+            get { return _isDone; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
-        internal readonly Coroutine m_Parent;
-        internal readonly List<Coroutine> m_Waiters = new List<Coroutine>();
-        internal Coroutine m_Child;
-        internal CoroutineScheduler.Wait m_Wait;
-        internal int m_ReadyFrame;
-        internal double m_ReadyTime;
-        internal AsyncOperation m_Operation;
-        internal bool m_Done;
-        internal bool m_Stopped;
-        internal bool m_Stepping;
+        internal readonly MonoBehaviour _owner;
+        internal readonly IEnumerator _routine;
+        internal readonly Coroutine _parent;
+        internal readonly List<Coroutine> _waiters = new List<Coroutine>();
+        internal Coroutine _child;
+        internal CoroutineScheduler.Wait _wait;
+        internal int _readyFrame;
+        internal double _readyTime;
+        internal AsyncOperation _operation;
+        internal bool _done;
+        internal bool _stopped;
+        internal bool _stepping;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, Coroutine parent)
         {
-            m_Owner = owner;
-            m_Routine = routine;
-            m_Parent = parent;
+            _owner = owner;
+            _routine = routine;
+            _parent = parent;
         }
     }
 }

@@ -3,9 +3,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        H = 104,
-        F2 = 283,
-        F5 = 286,
-        F6 = 287
+        H,
+        F2,
+        F5,
+        F6
     }
 }

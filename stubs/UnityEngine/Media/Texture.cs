@@ -5,9 +5,9 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        ARGB32 = 5,
-        RGB24 = 3,
-        RGBA32 = 4
+        ARGB32,
+        RGB24,
+        RGBA32
     }
 
     public class Texture : Object

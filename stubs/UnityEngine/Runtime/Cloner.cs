@@ -17,7 +17,7 @@ namespace UnityEngine
         {
             if (original == null)
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentNullException(nameof(original));
             }
             GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
             if (sourceRoot == null)

@@ -30,15 +30,15 @@ namespace UnityEngine
 
         internal static void Stop(Coroutine coroutine)
         {
-            if (coroutine.m_Done || coroutine.m_Stopped)
+            if (coroutine._done || coroutine._stopped)
             {
                 return;
             }
-            coroutine.m_Stopped = true;
+            coroutine._stopped = true;
             s_running.Remove(coroutine);
-            if (coroutine.m_Child != null && coroutine.m_Child.m_Parent == coroutine)
+            if (coroutine._child != null && coroutine._child._parent == coroutine)
             {
-                Stop(coroutine.m_Child);
+                Stop(coroutine._child);
             }
         }
 
@@ -46,7 +46,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in s_running.ToArray())
             {
-                if (ReferenceEquals(c.m_Owner, owner))
+                if (ReferenceEquals(c._owner, owner))
                 {
                     Stop(c);
                 }
@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in s_running)
             {
-                c.m_Stopped = true;
+                c._stopped = true;
             }
             s_running.Clear();
         }
@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             foreach (Coroutine c in s_running.ToArray())
             {
-                if (c.m_Stopped || c.m_Done || GroupOf(c.m_Wait) != kind || !IsReady(c))
+                if (c._stopped || c._done || GroupOf(c._wait) != kind || !IsReady(c))
                 {
                     continue;
                 }
@@ -85,16 +85,16 @@ namespace UnityEngine
 
         private static bool IsReady(Coroutine c)
         {
-            switch (c.m_Wait)
+            switch (c._wait)
             {
                 case Wait.NextFrame:
                 case Wait.FixedUpdate:
                 case Wait.EndOfFrame:
-                    return Time.s_frameCount >= c.m_ReadyFrame;
+                    return Time.s_frameCount >= c._readyFrame;
                 case Wait.Seconds:
-                    return Time.s_frameCount >= c.m_ReadyFrame && Time.s_time >= c.m_ReadyTime - 0.000001;
+                    return Time.s_frameCount >= c._readyFrame && Time.s_time >= c._readyTime - 0.000001;
                 case Wait.Operation:
-                    return Time.s_frameCount >= c.m_ReadyFrame && c.m_Operation.isDone;
+                    return Time.s_frameCount >= c._readyFrame && c._operation.isDone;
                 default:
                     return false;
             }
@@ -102,20 +102,20 @@ namespace UnityEngine
 
         private static void Step(Coroutine c)
         {
-            if (c.m_Stepping)
+            if (c._stepping)
             {
                 return;
             }
-            c.m_Stepping = true;
+            c._stepping = true;
             try
             {
                 while (true)
                 {
-                    if (c.m_Stopped || c.m_Done)
+                    if (c._stopped || c._done)
                     {
                         return;
                     }
-                    if (!c.m_Owner.IsAlive || !c.m_Owner.gameObject.activeInHierarchy)
+                    if (!c._owner.IsAlive || !c._owner.gameObject.activeInHierarchy)
                     {
                         Stop(c);
                         return;
@@ -123,14 +123,14 @@ namespace UnityEngine
                     bool moved;
                     try
                     {
-                        moved = c.m_Routine.MoveNext();
+                        moved = c._routine.MoveNext();
                     }
                     catch (Exception e)
                     {
-                        Debug.LogException(e, c.m_Owner);
+                        Debug.LogException(e, c._owner);
                         moved = false;
                     }
-                    if (c.m_Stopped)
+                    if (c._stopped)
                     {
                         return;
                     }
@@ -139,7 +139,7 @@ namespace UnityEngine
                         Complete(c);
                         return;
                     }
-                    if (!SetWait(c, c.m_Routine.Current))
+                    if (!SetWait(c, c._routine.Current))
                     {
                         return;
                     }
@@ -147,68 +147,68 @@ namespace UnityEngine
             }
             finally
             {
-                c.m_Stepping = false;
+                c._stepping = false;
             }
         }
 
         /// <summary>Records what the coroutine waits for; returns true when it may go on at once.</summary>
         private static bool SetWait(Coroutine c, object yielded)
         {
-            c.m_ReadyFrame = Time.s_frameCount + 1;
+            c._readyFrame = Time.s_frameCount + 1;
             switch (yielded)
             {
                 case WaitForSeconds seconds:
-                    c.m_Wait = Wait.Seconds;
-                    c.m_ReadyTime = Time.s_time + seconds.m_Seconds;
+                    c._wait = Wait.Seconds;
+                    c._readyTime = Time.s_time + seconds._seconds;
                     return false;
                 case WaitForFixedUpdate _:
-                    c.m_Wait = Wait.FixedUpdate;
-                    c.m_ReadyFrame = Time.s_frameCount;
+                    c._wait = Wait.FixedUpdate;
+                    c._readyFrame = Time.s_frameCount;
                     return false;
                 case WaitForEndOfFrame _:
-                    c.m_Wait = Wait.EndOfFrame;
-                    c.m_ReadyFrame = Engine.InEndOfFrame ? Time.s_frameCount + 1 : Time.s_frameCount;
+                    c._wait = Wait.EndOfFrame;
+                    c._readyFrame = Engine.InEndOfFrame ? Time.s_frameCount + 1 : Time.s_frameCount;
                     return false;
                 case AsyncOperation operation:
-                    c.m_Wait = Wait.Operation;
-                    c.m_Operation = operation;
+                    c._wait = Wait.Operation;
+                    c._operation = operation;
                     return false;
                 case Coroutine other:
-                    if (other.m_Done || other.m_Stopped)
+                    if (other._done || other._stopped)
                     {
-                        c.m_Wait = Wait.NextFrame;
+                        c._wait = Wait.NextFrame;
                         return false;
                     }
-                    c.m_Wait = Wait.Child;
-                    c.m_Child = other;
-                    other.m_Waiters.Add(c);
+                    c._wait = Wait.Child;
+                    c._child = other;
+                    other._waiters.Add(c);
                     return false;
                 case IEnumerator nested:
-                    c.m_Wait = Wait.Child;
-                    Coroutine child = new Coroutine(c.m_Owner, nested, c);
-                    c.m_Child = child;
-                    child.m_Waiters.Add(c);
+                    c._wait = Wait.Child;
+                    Coroutine child = new Coroutine(c._owner, nested, c);
+                    c._child = child;
+                    child._waiters.Add(c);
                     s_running.Add(child);
                     Step(child);
-                    return c.m_Wait == Wait.None;
+                    return c._wait == Wait.None;
                 default:
-                    c.m_Wait = Wait.NextFrame;
+                    c._wait = Wait.NextFrame;
                     return false;
             }
         }
 
         private static void Complete(Coroutine c)
         {
-            c.m_Done = true;
+            c._done = true;
             s_running.Remove(c);
-            foreach (Coroutine waiter in c.m_Waiters)
+            foreach (Coroutine waiter in c._waiters)
             {
-                if (waiter.m_Stopped || waiter.m_Done || waiter.m_Child != c)
+                if (waiter._stopped || waiter._done || waiter._child != c)
                 {
                     continue;
                 }
-                waiter.m_Child = null;
-                waiter.m_Wait = Wait.None;
+                waiter._child = null;
+                waiter._wait = Wait.None;
                 Step(waiter);
             }
         }

@@ -192,7 +192,7 @@ namespace UnityEngine
             }
             if (target is Transform)
             {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                Debug.LogError("Destroy: a transform goes only with its GameObject.");
                 return;
             }
             s_destroyQueue.Add((target, delay > 0f ? Time.s_time + delay : double.NegativeInfinity));

@@ -32,9 +32,6 @@ namespace UnityEngine
 
         private static GameObject s_mouseDownTarget;
         private static GameObject s_hovered;
-        private static Vector2 s_lastPointer;
-        private static Vector2 s_pressPosition;
-        private static bool s_dragging;
 
         // ---- scenes and running ----
 
@@ -44,19 +41,14 @@ namespace UnityEngine
             SceneManager.s_builds[name] = build;
         }
 
-        /// <summary>Loads the first scene, runs [RuntimeInitializeOnLoadMethod] methods, then raises sceneLoaded.</summary>
+        /// <summary>Loads the first scene, then runs [RuntimeInitializeOnLoadMethod] methods.</summary>
         public static void Start(string firstScene, bool editor = true)
         {
             Engine.Editor = editor;
             Engine.Playing = true;
             Engine.HasQuit = false;
-            bool registered = SceneManager.s_builds.ContainsKey(firstScene ?? "");
-            SceneManager.Load(firstScene ?? "", false);
+            SceneManager.Load(firstScene ?? "");
             RunRuntimeInitializers();
-            if (registered)
-            {
-                SceneManager.RaiseSceneLoaded();
-            }
         }
 
         public static float FrameTime
@@ -189,7 +181,7 @@ namespace UnityEngine
         }
 
         /// <summary>Presses over the topmost collider at the point (through Camera.main) and sends it OnMouseDown.</summary>
-        public static void MouseDown(Vector2 screenPosition)
+        private static void MouseDown(Vector2 screenPosition)
         {
             MouseMove(screenPosition);
             Input.MouseButton(0, true);
@@ -198,7 +190,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends OnMouseUp to the object that got the press, and OnMouseUpAsButton if released over it.</summary>
-        public static void MouseUp(Vector2 screenPosition)
+        private static void MouseUp(Vector2 screenPosition)
         {
             MouseMove(screenPosition);
             Input.MouseButton(0, false);
@@ -274,22 +266,10 @@ namespace UnityEngine
             {
                 return;
             }
-            if (kind == PointerEvent.Down)
-            {
-                s_pressPosition = position;
-            }
-            if (kind == PointerEvent.BeginDrag)
-            {
-                s_dragging = true;
-            }
             PointerEventData data = new PointerEventData
             {
-                position = position,
-                pressPosition = s_pressPosition,
-                delta = kind == PointerEvent.Drag ? position - s_lastPointer : Vector2.zero,
-                dragging = s_dragging
+                position = position
             };
-            s_lastPointer = position;
             Input.s_mousePosition = position;
             switch (kind)
             {
@@ -315,8 +295,6 @@ namespace UnityEngine
                     Execute<IDragHandler>(target, h => h.OnDrag(data), false);
                     break;
                 case PointerEvent.EndDrag:
-                    s_dragging = false;
-                    data.dragging = false;
                     Execute<IEndDragHandler>(target, h => h.OnEndDrag(data), false);
                     break;
             }
@@ -414,7 +392,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Ends the run as leaving play mode in the editor does (scripts see editor mode while being
-        /// destroyed), then clears all engine state. sceneLoaded subscribers are kept.
+        /// destroyed), then clears all engine state.
         /// </summary>
         public static void Reset()
         {
@@ -435,9 +413,6 @@ namespace UnityEngine
             Debug.ResetState();
             s_mouseDownTarget = null;
             s_hovered = null;
-            s_lastPointer = Vector2.zero;
-            s_pressPosition = Vector2.zero;
-            s_dragging = false;
         }
 
         private static void RunRuntimeInitializers()

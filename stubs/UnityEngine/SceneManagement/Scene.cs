@@ -17,9 +17,4 @@ namespace UnityEngine.SceneManagement
             get { return _name ?? ""; }
         }
     }
-
-    public enum LoadSceneMode
-    {
-        Single
-    }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
         private static string s_pendingLoad;
         private static readonly List<(string name, AsyncOperation operation)> s_asyncLoads = new List<(string, AsyncOperation)>();
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
         public static event UnityAction<Scene> sceneUnloaded;
 
         public static Scene GetActiveScene()
@@ -27,7 +25,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!s_builds.ContainsKey(sceneName ?? ""))
             {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene '" + sceneName + "' is not registered.");
                 return;
             }
             s_pendingLoad = sceneName;
@@ -38,7 +36,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!s_builds.ContainsKey(sceneName ?? ""))
             {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene '" + sceneName + "' is not registered.");
                 return null;
             }
             AsyncOperation operation = new AsyncOperation();
@@ -52,31 +50,30 @@ namespace UnityEngine.SceneManagement
             {
                 string name = s_pendingLoad;
                 s_pendingLoad = null;
-                Load(name, true);
+                Load(name);
             }
             foreach ((string name, AsyncOperation operation) in s_asyncLoads.ToArray())
             {
-                if (operation.m_Progress < 0.9f - 0.0001f)
+                if (operation._progress < 0.9f - 0.0001f)
                 {
-                    operation.m_Progress = Math.Min(0.9f, operation.m_Progress + 0.3f);
+                    operation._progress = Math.Min(0.9f, operation._progress + 0.3f);
                 }
-                else if (operation.allowSceneActivation)
+                else
                 {
                     s_asyncLoads.Remove((name, operation));
-                    Load(name, false);
-                    operation.m_Progress = 1f;
-                    operation.m_IsDone = true;
-                    RaiseSceneLoaded();
+                    Load(name);
+                    operation._progress = 1f;
+                    operation._isDone = true;
                 }
             }
         }
 
         /// <summary>Unloads the current scene's objects, runs the build action, then Awake/OnEnable of the new objects.</summary>
-        internal static void Load(string sceneName, bool raiseEvent)
+        internal static void Load(string sceneName)
         {
             if (!s_builds.TryGetValue(sceneName, out Action build))
             {
-                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                Debug.LogError("Scene '" + sceneName + "' is not registered.");
                 return;
             }
             Scene previous = s_activeScene;
@@ -95,30 +92,6 @@ namespace UnityEngine.SceneManagement
             finally
             {
                 Engine.EndDefer();
-            }
-            if (raiseEvent)
-            {
-                RaiseSceneLoaded();
-            }
-        }
-
-        internal static void RaiseSceneLoaded()
-        {
-            UnityAction<Scene, LoadSceneMode> handlers = sceneLoaded;
-            if (handlers == null)
-            {
-                return;
-            }
-            foreach (UnityAction<Scene, LoadSceneMode> handler in handlers.GetInvocationList())
-            {
-                try
-                {
-                    handler(s_activeScene, LoadSceneMode.Single);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
             }
         }
 

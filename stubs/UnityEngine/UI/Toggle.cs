@@ -47,7 +47,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// In a group that does not allow switching off, the last toggle on cannot be turned off;
+        /// In a group, the last toggle on cannot be turned off;
         /// turning one on turns the group's other active toggles off.
         /// </summary>
         private void Set(bool value, bool sendCallback)
@@ -56,7 +56,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            if (!value && InGroup && !_group.allowSwitchOff && !_group.AnyOtherOn(this))
+            if (!value && InGroup && !_group.AnyOtherOn(this))
             {
                 return;
             }

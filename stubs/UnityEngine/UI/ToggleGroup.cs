@@ -6,8 +6,6 @@ namespace UnityEngine.UI
 {
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff { get; set; }
-
         /// <summary>The group's toggles that are on, on active objects.</summary>
         public IEnumerable<Toggle> ActiveToggles()
         {

@@ -12,7 +12,6 @@ namespace Belmera.Game.Level
         [SerializeField] private int _neededCount = 1;
         [SerializeField] private Sprite _sprite;
 
-        public Resource Resource => _resource;
         public int NeededCount => _neededCount;
         public Sprite Sprite => _sprite;
         public int CurrentCount => (int) Level.Instance.GetResourceCount(_resource);
