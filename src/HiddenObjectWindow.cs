@@ -27,6 +27,8 @@ public class HiddenObjectWindow : MonoBehaviour
     {
         // The total of 50 is fixed here. A count of 7 shows "7/50".
         countText.SetText(count.ToString() + "/50");
+        // A slide still running is stopped, so it cannot pull against the new one.
+        StopAllCoroutines();
         StartCoroutine(Show());
     }
 

@@ -213,13 +213,14 @@ public class LevelUiTests : LevelTest
     public void HiddenObjectIsCollectedByAClickAfterTheStartAndTheWindowSlidesInWithTheCount()
     {
         var gems = new[] {1, 2, 3}.Select(n => Asset<Resource>("Gem" + n, ("_persistent", true))).ToArray();
-        MetaObject gem = null;
+        MetaObject gem = null, other = null;
         RectTransform window = null;
         TextMeshProUGUI count = null;
         void Build()
         {
             Profile.SavePersistentResourceCount("Gem1", 1);
             gem = Create<MetaObject>("Gem", ("resourceName", "Gem"), ("metaResources", gems), ("particles", new GameObject("Sparks")));
+            other = Create<MetaObject>("Other", ("resourceName", "Gem"), ("metaResources", gems));
             count = Text("Count");
             var found = Create<HiddenObjectWindow>("Found", ("countText", count));
             window = found.gameObject.AddComponent<RectTransform>();
@@ -240,7 +241,10 @@ public class LevelUiTests : LevelTest
         Host.Run(1.5f);
         Assert.True(gem == null);
         Assert.True(window.anchoredPosition.x <= 0f);
-        Host.Run(2.5f);
+        // A find while the window slides out brings it back, then it hides again.
+        Host.Run(1.5f);
+        Host.MouseDownOn(other.gameObject);
+        Host.Run(4f);
         Assert.True(window.anchoredPosition.x >= 200f);
 
         StartLevel(GameMode.Normal, Build);

@@ -37,5 +37,10 @@ namespace UnityEngine
                 CoroutineScheduler.Stop(routine);
             }
         }
+
+        public void StopAllCoroutines()
+        {
+            CoroutineScheduler.StopAll(this);
+        }
     }
 }
