@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Belmera.Common.Events;
 using Belmera.Game;
 using Belmera.Game.LevelObject;
@@ -7,7 +8,7 @@ using UnityEngine;
 
 /// <summary>
 /// While a raider overlaps a production building, that building is set to "StopWorking". Its
-/// earlier state is restored when the raider leaves.
+/// earlier state is restored when the last raider leaves.
 /// </summary>
 public class MarauderComponent : MonoBehaviour
 {
@@ -16,13 +17,18 @@ public class MarauderComponent : MonoBehaviour
     string currState = null;
     LevelObject tempLevelObject;
 
+    /// <summary>
+    /// Shared by all raiders: each raided building's state before the first raider came, and how
+    /// many raiders overlap it now.
+    /// </summary>
+    static readonly Dictionary<LevelObject, (string state, int raiders)> raids = new Dictionary<LevelObject, (string state, int raiders)>();
+
     private void OnTriggerEnter2D(Collider2D other)
     {
         if (other.CompareTag(nameTag)) {
-            // Only the last building entered is remembered. A second overlap overwrites the saved
-            // building and state.
             tempLevelObject = other.GetComponent<LevelObject>();
-            currState = tempLevelObject.CurrentStateName;
+            currState = raids.TryGetValue(tempLevelObject, out var raid) ? raid.state : tempLevelObject.CurrentStateName;
+            raids[tempLevelObject] = (currState, raid.raiders + 1);
             tempLevelObject.CurrentStateName = nameState;
         }
     }
@@ -30,8 +36,15 @@ public class MarauderComponent : MonoBehaviour
     private void OnTriggerExit2D(Collider2D other)
     {
         if (other.CompareTag(nameTag)) {
-            // Restores the saved building, whichever collider was exited.
-            tempLevelObject.CurrentStateName = currState;
+            // The exited building gets its saved state back once no raider overlaps it.
+            tempLevelObject = other.GetComponent<LevelObject>();
+            var raid = raids[tempLevelObject];
+            if (raid.raiders > 1) {
+                raids[tempLevelObject] = (raid.state, raid.raiders - 1);
+                return;
+            }
+            raids.Remove(tempLevelObject);
+            tempLevelObject.CurrentStateName = raid.state;
         }
     }
 }

@@ -119,16 +119,25 @@ public class CreatureTests : TaskLevelTest
                 ends.Add(Host.GetField<string>(pallet, "_currentState"));
             }
         });
-        var raider = Tagged("Raider", 20, 0);
-        raider.AddComponent<MarauderComponent>();
+        var raiders = new[] {Tagged("Raider", 20, 0), Tagged("Raider", 20, 0)};
+        foreach (var raider in raiders)
+        {
+            raider.AddComponent<MarauderComponent>();
+        }
 
         mill.CurrentStateName = "Working";
         Host.Run(0.5f);
-        raider.transform.position = mill.transform.position;
-        Host.Run(1);
+        raiders[0].transform.position = mill.transform.position;
+        Host.Run(0.5f);
+        raiders[1].transform.position = mill.transform.position;
+        Host.Run(0.5f);
         Assert.Equal("StopWorking", mill.CurrentStateName);
         Assert.Equal(0.5, mill.GetComponent<ObjectProducerComponent>().Progress, 3);
-        raider.transform.position = new Vector3(20, 0, 0);
+        // The mill works again once the last raider has left.
+        raiders[0].transform.position = new Vector3(20, 0, 0);
+        Host.RunFrame();
+        Assert.Equal("StopWorking", mill.CurrentStateName);
+        raiders[1].transform.position = new Vector3(20, 0, 0);
         Host.Run(0.6f);
         Rock.CurrentStateName = "Blocking";
         Host.Run(1);
