@@ -65,11 +65,11 @@ public class PassiveBonusController : MonoBehaviour
 
     private void OnResourceChange(ResourceValueEvent obj)
     {
-        // Every change event for a hidden object raises the count, so repeat events for the same
-        // resource also advance the tier.
+        // The count is taken anew from the found objects, so repeat events for the same resource do
+        // not advance the tier.
         if (!hiddenObjects.Contains(obj.Target.Resource)) return;
 
-        objectsCount++;
+        objectsCount = hiddenObjects.Count(hiddenObject => Belmera.Game.Level.Level.Instance.GetResourceCount(hiddenObject) > 0);
         indx = objectsCount / n;
     }
 

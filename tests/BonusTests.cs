@@ -80,6 +80,10 @@ public class BonusTests : LevelSceneTest
         Give(hidden[2], 1f);
         Host.Run(2f);
         Assert.Equal(("Bonus: +20% move speed, +50% work speed", "3/50"), (text.text, counter.text));
+        // Finding an object again does not raise the tier.
+        Give(hidden[1], 1f);
+        Give(hidden[2], 1f);
+        Give(hidden[2], 1f);
         var events = BonusEvents();
 
         Give(stone, 1f);
