@@ -136,8 +136,9 @@ public class PuzzlePiece : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
 
         if (Vector3.Distance(transform.position, place.position) < minDistance)
         {
-            // Snaps only when the piece is near its place and has no z rotation.
-            if(transform.rotation.ToEuler().z == 0)
+            // Snaps only when the piece is near its place and upright to the nearest degree, since
+            // quarter turns leave float error in the angle.
+            if(Mathf.Round(transform.eulerAngles.z) % 360 == 0)
             {
                 PlacePiece();
             }

@@ -93,12 +93,6 @@ namespace UnityEngine
             return (float)degrees;
         }
 
-        /// <summary>The old form of eulerAngles, in radians.</summary>
-        public Vector3 ToEuler()
-        {
-            return eulerAngles * Mathf.Deg2Rad;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
