@@ -60,6 +60,11 @@ public class PortalableUnit : MonoBehaviour
         EventManager.Instance.AddEventListener<BonusEvent>(OnBonusEvent);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.Instance?.RemoveEventListener<BonusEvent>(OnBonusEvent);
+    }
+
     private void OnBonusEvent(BonusEvent obj)
     {
         if (!(obj.Target is RunnerSpeedBonus)) return;
@@ -79,9 +84,11 @@ public class PortalableUnit : MonoBehaviour
                         break;
                     case UnitState.InPortal:
                         State = UnitState.BoostedInPortal;
+                        // The agent runs at portal speed here, so the boosted speed is taken from
+                        // the normal one.
                         if (boostedSpeed == 0)
                         {
-                            boostedSpeed = agent.Speed;
+                            boostedSpeed = normalSpeed * agent.SpeedBonus;
                         }
                         break;
                 }

@@ -29,7 +29,7 @@ public class LevelEffectTests : LevelSceneTest
     public void APortalHidesAUnitAtPortalSpeedAndTheNextLetsItOutRunning()
     {
         PortalableUnit unit = null;
-        StartScene("Level 2", () =>
+        StartLevel(() =>
         {
             unit = NewUnit(3f);
             Create<Portal>("Portal A").gameObject.AddComponent<BoxCollider2D>();
@@ -38,7 +38,9 @@ public class LevelEffectTests : LevelSceneTest
         Host.RunFrame();
 
         Assert.Equal((8f, "Invisible"), MoveTo(unit, 0));
-        Assert.Equal((3f, "Run"), MoveTo(unit, 10));
+        // A bonus started inside lets the unit out at its boosted speed.
+        NewBonus<RunnerSpeedBonus>("Run", 2f).Activate();
+        Assert.Equal((6f, "Run"), MoveTo(unit, 10));
     }
 
     [Fact]
