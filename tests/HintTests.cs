@@ -94,6 +94,8 @@ public class HintTests : TaskLevelTest
         Assert.Equal(4, AdvancedHighlight.ConcurrentGlows);
         Assert.Equal(4, trees.Count(tree => Host.GetField<bool>(tree.GetComponent<AdvancedHighlight>(), "_glow")));
         Assert.All(trees, tree => Assert.Equal(glow, tree.GetComponent<SpriteRenderer>().sharedMaterial));
+        trees.Skip(1).First(tree => Host.GetField<bool>(tree.GetComponent<AdvancedHighlight>(), "_glow")).gameObject.SetActive(false);
+        Assert.Equal(3, AdvancedHighlight.ConcurrentGlows);
         var mark = marks.transform.GetChild(0).gameObject;
         // The mark is hidden in the state the tree starts in, and the view shows that state.
         Assert.Equal((false, false, "Tree"), (mark.activeSelf, _hint.enabled, view.text));

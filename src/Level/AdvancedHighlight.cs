@@ -81,6 +81,15 @@ public class AdvancedHighlight : Highlight {
         }
     }
 
+    private void OnDisable()
+    {
+        // Deactivating or destroying the object stops a sweep before its own decrement.
+        if (_glow) {
+            ConcurrentGlows--;
+            _glow = false;
+        }
+    }
+
     private IEnumerator Glow()
     {
         WaitForSeconds wait = new WaitForSeconds(15);
