@@ -60,6 +60,10 @@ public class HintTests : TaskLevelTest
         Tree.CurrentStateName = "Stump";
         Assert.Equal((false, false, false),
             (_hint.enabled, badge.gameObject.activeSelf, Tree.GetComponent<CheckTaskAvailable>().enabled));
+        Tree.CurrentStateName = "Tree";
+        Tree.CurrentStateName = "Tree";
+        Host.RunFrame();
+        Assert.Single(Object.FindObjectsOfType<UpgradeIndicator>());
         Assert.Empty(Host.Errors);
     }
 

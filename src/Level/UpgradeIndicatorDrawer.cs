@@ -59,8 +59,6 @@ namespace Level
 
         private IEnumerator ShowIndicator(LevelObject levelObject)
         {
-            // This check happens before the frame wait, so two events in the same frame can both
-            // pass it, and the second Add would throw.
             if (_existingIndocators.ContainsKey(levelObject))
             {
                 yield break;
@@ -69,6 +67,13 @@ namespace Level
             // Waits for the end of the frame so the level object's transform after the state
             // change is used for placement.
             yield return new WaitForEndOfFrame();
+
+            // Checked again after the wait, so of two events in the same frame only the first adds
+            // a badge.
+            if (_existingIndocators.ContainsKey(levelObject))
+            {
+                yield break;
+            }
 
             var upgradeIndicator =
                 PrefabsCache.Instance.GetCachedInstanceForPrefab(_iconCachable);
