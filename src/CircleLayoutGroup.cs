@@ -45,9 +45,9 @@ public class CircleLayoutGroup : MonoBehaviour
 		{
             if (button.gameObject.activeSelf)
 			{
-                // The step is integer division. For 4 items it is 90 degrees. For 7 it is 51,
-                // which leaves a gap. The +90 puts index 0 at the top.
-                var rotation = Quaternion.AngleAxis(360 - indx * (360 / childrensCount) + 90, Vector3.forward) * Vector3.right;
+                // The step is 360 degrees over the count, so 4 items are 90 degrees apart. The +90
+                // puts index 0 at the top.
+                var rotation = Quaternion.AngleAxis(360 - indx * (360f / childrensCount) + 90, Vector3.forward) * Vector3.right;
                 // This keeps the position in the menu's plane.
                 rotation.z = 0;
                 button.localPosition = rotation * distanceFromCenter;

@@ -47,8 +47,13 @@ public class DruidTarget : MonoBehaviour
         {
             isWorker = true;
         }
-        // The listener is added on every enable and never removed here.
+        // The listener is added on every enable and removed on disable.
         SceneSingleton<EventManager>.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+    }
+
+    private void OnDisable()
+    {
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 
     private void OnLevelObjectEvent(LevelObjectEvent obj)

@@ -35,8 +35,7 @@ public class LevelObjectView : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Unlike the other scripts this has no null check, so it throws if the event manager is
-        // destroyed first.
-        SceneSingleton<EventManager>.Instance.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+        // The null check allows teardown when the event manager is already gone.
+        SceneSingleton<EventManager>.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
     }
 }

@@ -86,12 +86,15 @@ public class PalletController : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the pallet animator to idle and unsubscribes, since the event manager may already be
-    /// gone during scene teardown.
+    /// Resets the pallet animator to idle, once Start has found it, and unsubscribes, since the
+    /// event manager may already be gone during scene teardown.
     /// </summary>
     private void OnDestroy()
     {
-        palletAnimator.Play("idle");
+        if (palletAnimator != null)
+        {
+            palletAnimator.Play("idle");
+        }
         SceneSingleton<EventManager>.Instance?.RemoveEventListener<ObjectProducerEvent>(OnProducerComponentEvent);
     }
 }

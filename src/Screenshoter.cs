@@ -48,6 +48,7 @@ public class Screenshoter : MonoBehaviour
     {
         // Hides the UI canvas, then waits for the end of the frame so ReadPixels copies the
         // finished frame without the UI.
+        bool canvasEnabled = canvas.enabled;
         canvas.enabled = false;
 
         yield return new WaitForEndOfFrame();
@@ -60,9 +61,16 @@ public class Screenshoter : MonoBehaviour
         screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenTexture.Apply();
         byte[] bytes = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
 
-        File.WriteAllBytes(screenshotPath, bytes);
-
-        canvas.enabled = true;
+        try
+        {
+            File.WriteAllBytes(screenshotPath, bytes);
+        }
+        finally
+        {
+            // The canvas goes back as it was, even when the file could not be written.
+            canvas.enabled = canvasEnabled;
+        }
     }
 }

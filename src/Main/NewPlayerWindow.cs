@@ -81,11 +81,13 @@ namespace Main
 			}
 			ValderaPlayerProfile activeProfile = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
 			// The tutorial flag is stored per game mode, so it is set once under Easy and once
-			// under Hard.
+			// under Hard; the profile then gets its own mode back.
+			int gameMode = activeProfile.GameMode;
 			activeProfile.GameMode = GameMode.Easy;
 			activeProfile.SavePersistentResourceCount("tutorial", 1f);
 			activeProfile.GameMode = GameMode.Hard;
 			activeProfile.SavePersistentResourceCount("tutorial", 1f);
+			activeProfile.GameMode = gameMode;
 			PlayerName.Instance.UpdatePlayerName();
 			Close();
 			_difficultWIndow.Show();

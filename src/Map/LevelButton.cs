@@ -35,13 +35,13 @@ public class LevelButton : LevelCheck, IPointerEnterHandler, IPointerExitHandler
 
     protected override void OnLevelUnlock(LevelUnlockEvent levelUnlockEvent = null)
     {
-        // Events that arrive while the button is disabled or inactive are ignored. The sprite is
-        // then not refreshed until the next event.
+        // The base check runs first, so an unlock can show a hidden button again. The rest is
+        // skipped while the button is disabled or inactive.
+        base.OnLevelUnlock(levelUnlockEvent);
+
         if (!isActiveAndEnabled) {
             return;
         }
-
-        base.OnLevelUnlock(levelUnlockEvent);
 
         // The button is enabled only when the unlock matches this level's scene.
         if (ActiveAfterLevel == _levelScene) {
