@@ -38,7 +38,9 @@ public class LevelEffectTests : LevelSceneTest
         Host.RunFrame();
 
         Assert.Equal((8f, "Invisible"), MoveTo(unit, 0));
+        Assert.Equal((3f, "Run"), MoveTo(unit, 10));
         // A bonus started inside lets the unit out at its boosted speed.
+        Assert.Equal((8f, "Invisible"), MoveTo(unit, 0));
         NewBonus<RunnerSpeedBonus>("Run", 2f).Activate();
         Assert.Equal((6f, "Run"), MoveTo(unit, 10));
     }
