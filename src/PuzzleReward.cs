@@ -122,8 +122,7 @@ public class PuzzleReward: MonoBehaviour
             // throws.
             if (char.IsDigit(word[0]))
             {
-                var res = int.Parse(word);
-                return res;
+                return int.Parse(word);
 
             }
         }

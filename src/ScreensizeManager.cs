@@ -68,7 +68,7 @@ public class ScreensizeManager : ApplicationSingleton<ScreensizeManager>
             Screen.fullScreen = true;
             Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
             FactAspectRatio = (float) UnityEngine.Screen.currentResolution.width /
-                              (float) UnityEngine.Screen.currentResolution.height;
+                              UnityEngine.Screen.currentResolution.height;
             TargetAspectRatio = Mathf.Clamp(FactAspectRatio, 4f / 3f, 16f / 9f);
             // The width follows the clamped ratio, e.g. a 2560x1080 display gets 1920x1080.
             UnityEngine.Screen.SetResolution(
@@ -84,7 +84,7 @@ public class ScreensizeManager : ApplicationSingleton<ScreensizeManager>
             // e.g. 1080 high gives 768 and width 1024 at 4:3.
             windowHeight = Mathf.Min(768, UnityEngine.Screen.currentResolution.height - 200);
             FactAspectRatio = (float) UnityEngine.Screen.currentResolution.width /
-                              (float) UnityEngine.Screen.currentResolution.height;
+                              UnityEngine.Screen.currentResolution.height;
             TargetAspectRatio = Mathf.Clamp(FactAspectRatio, 4f / 3f, 16f / 9f);
             FactAspectRatio = TargetAspectRatio;
             windowWidth = (int) (windowHeight * TargetAspectRatio);

@@ -25,7 +25,7 @@ namespace Level
             base.Init();
             // Aspect above 1.5 zooms the camera in (5.4) and below it zooms out (6.4); exactly 1.5
             // keeps the scene value.
-            float targetaspect = (float) Screen.width / (float) Screen.height;
+            float targetaspect = (float) Screen.width / Screen.height;
 
             if (targetaspect > 1.5f)
             {

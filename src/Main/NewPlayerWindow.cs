@@ -63,8 +63,8 @@ namespace Main
 
 		private void UpdateButtons()
 		{
-			((Selectable)_cancelButton).interactable = !string.IsNullOrEmpty(ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().PlayerName);
-			((Selectable)_okButton).interactable = !string.IsNullOrWhiteSpace(_inputField.text) && ProfileManager.Instance.GetProfileNames().All((string n) => !string.Equals(n, _inputField.text, System.StringComparison.CurrentCultureIgnoreCase));
+			_cancelButton.interactable = !string.IsNullOrEmpty(ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().PlayerName);
+			_okButton.interactable = !string.IsNullOrWhiteSpace(_inputField.text) && ProfileManager.Instance.GetProfileNames().All((string n) => !string.Equals(n, _inputField.text, System.StringComparison.CurrentCultureIgnoreCase));
 		}
 
 		public void CreatePlayer()

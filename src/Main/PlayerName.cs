@@ -35,9 +35,8 @@ namespace Main
 		public void UpdatePlayerName()
 		{
 			string playerName = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().PlayerName;
-			((TMP_Text)_text).text = ((!string.IsNullOrEmpty(playerName)) ? _helloText.Replace("%PLAYER_NAME%", playerName) : "");
-			TextMeshProUGUI text = _text;
-			((TMP_Text)text).text = ((TMP_Text)text).text + " " + LocalizationManager.Instance.GetString(_changePlayerTextKey);
+			_text.text = ((!string.IsNullOrEmpty(playerName)) ? _helloText.Replace("%PLAYER_NAME%", playerName) : "");
+			_text.text = _text.text + " " + LocalizationManager.Instance.GetString(_changePlayerTextKey);
 		}
 	}
 }

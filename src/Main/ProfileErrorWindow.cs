@@ -24,7 +24,7 @@ namespace Main
 			{
 				string text = LocalizationManager.Instance.GetString(_textKey);
 				text = text.Replace("%PLAYER_NAME%", ProfileManager.CorruptedProfileName);
-				((TMP_Text)_text).text = text;
+				_text.text = text;
 				ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>("");
 				ProfileManager.CurrentProfileCorrupted = false;
 				Show();

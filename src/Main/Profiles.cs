@@ -37,15 +37,15 @@ namespace Main
 		public void UpdateUI()
 		{
 			List<string> profileNames = ProfileManager.Instance.GetProfileNames();
-			((Selectable)_addPlayer).interactable = profileNames.Count < _playerStrings.Length;
-			((Selectable)_deletePlayer).interactable = profileNames.Count > 1;
+			_addPlayer.interactable = profileNames.Count < _playerStrings.Length;
+			_deletePlayer.interactable = profileNames.Count > 1;
 			for (int i = 0; i < _playerStrings.Length; i++)
 			{
 				GameObject playerString = _playerStrings[i];
 				if (i < profileNames.Count)
 				{
 					playerString.SetActive(true);
-					((TMP_Text)playerString.GetComponentInChildren<TextMeshProUGUI>()).text = profileNames[i];
+					playerString.GetComponentInChildren<TextMeshProUGUI>().text = profileNames[i];
 					// Selection is matched by profile name against the active profile's player
 					// name.
 					playerString.GetComponent<UnityEngine.UI.Toggle>().isOn = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().PlayerName == profileNames[i];
@@ -62,14 +62,13 @@ namespace Main
 
 		public void DeleteSelectedPlayer()
 		{
-			GameObject[] playerStrings = _playerStrings;
-			foreach (GameObject playerString in playerStrings)
+			foreach (GameObject playerString in _playerStrings)
 			{
 				if (playerString.GetComponent<UnityEngine.UI.Toggle>().isOn)
 				{
 					// The row label is used as the profile name, so labels must hold the exact
 					// names.
-					ProfileManager.Instance.DeleteProfile<ValderaPlayerProfile>(((TMP_Text)playerString.GetComponentInChildren<TextMeshProUGUI>()).text);
+					ProfileManager.Instance.DeleteProfile<ValderaPlayerProfile>(playerString.GetComponentInChildren<TextMeshProUGUI>().text);
 					break;
 				}
 			}
@@ -82,11 +81,10 @@ namespace Main
 			// Fullscreen is read before switching so the screen size is only rechecked when the
 			// new profile differs.
 			bool fullscreen = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().Fullscreen;
-			IEnumerable<Toggle> activeToggles = _toggleGroup.ActiveToggles();
-			foreach (Toggle item in activeToggles)
+			foreach (Toggle item in _toggleGroup.ActiveToggles())
 			{
 				// Only the first active toggle counts; with none on, the active profile stays.
-				ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>(((TMP_Text)item.GetComponentInChildren<TextMeshProUGUI>()).text);
+				ProfileManager.Instance.SetActiveProfile<ValderaPlayerProfile>(item.GetComponentInChildren<TextMeshProUGUI>().text);
 				break;
 			}
 			AudioManager.Instance.SetSoundVolume(ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>().SoundVolume);

@@ -31,7 +31,7 @@ namespace Main
 			_trackIndex = trackIndex;
 			string text = LocalizationManager.Instance.GetString(_localeKey);
 			text = text.Replace("%PATH%", path);
-			((TMP_Text)_text).text = text;
+			_text.text = text;
 		}
 
 		public void Ok()

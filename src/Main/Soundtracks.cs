@@ -97,11 +97,11 @@ namespace Main
 		{
 			for (int i = 0; i < _playPauseButtons.Length; i++)
 			{
-				Button obj = _playPauseButtons[i];
+				Button button = _playPauseButtons[i];
 				// The playing track's button shows the pause sprites; all others show the play
 				// sprites.
-				obj.GetComponent<Image>().sprite = ((i == _currentPlaying) ? _pauseSpriteState.NormalSprite : _playsSpriteState.NormalSprite);
-				((Selectable)obj).spriteState = ((i == _currentPlaying) ? _pauseSpriteState.SpriteState : _playsSpriteState.SpriteState);
+				button.GetComponent<Image>().sprite = ((i == _currentPlaying) ? _pauseSpriteState.NormalSprite : _playsSpriteState.NormalSprite);
+				button.spriteState = ((i == _currentPlaying) ? _pauseSpriteState.SpriteState : _playsSpriteState.SpriteState);
 			}
 		}
 	}

@@ -4,7 +4,6 @@ using Belmera.Game.Level;
 using Belmera.Utils.Singleton;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.IO;
@@ -111,28 +110,28 @@ namespace Main
 			// The first page is shown before the toggles are rebuilt so the first toggle matches
 			// it.
 			pageToggles[0].isOn = true;
-			((TMP_Text)_levelName).SetText(guide.LevelName);
+			_levelName.SetText(guide.LevelName);
 			_activeToggles = new List<Toggle>();
 			foreach (Toggle pageToggle in pageToggles)
 			{
-				((Component)pageToggle).gameObject.SetActive(true);
+				pageToggle.gameObject.SetActive(true);
 			}
 			// Bonus guides keep the last page toggle visible: hiding runs one slot earlier and
 			// stops one before the end.
 			int num = (guide.IsBonusLvl ? 1 : 0);
 			for (int i = guide.Pages.Count - num; i < pageToggles.Count - num; i++)
 			{
-				((Component)pageToggles[i]).gameObject.SetActive(false);
+				pageToggles[i].gameObject.SetActive(false);
 			}
 			foreach (Toggle toggle in pageToggles)
 			{
-				if (((Component)toggle).gameObject.activeSelf)
+				if (toggle.gameObject.activeSelf)
 				{
 					// Listeners are replaced each time, so toggles are numbered by their place
 					// among the visible ones.
 					_activeToggles.Add(toggle);
-					((UnityEvent<bool>)toggle.onValueChanged).RemoveAllListeners();
-					((UnityEvent<bool>)toggle.onValueChanged).AddListener(delegate(bool t)
+					toggle.onValueChanged.RemoveAllListeners();
+					toggle.onValueChanged.AddListener(delegate(bool t)
 					{
 						if (t)
 						{
@@ -141,8 +140,8 @@ namespace Main
 					});
 				}
 			}
-			((Selectable)_nextButton).interactable = _currentIndex < _guides.Count - 1;
-			((Selectable)_prevButton).interactable = _currentIndex > 0;
+			_nextButton.interactable = _currentIndex < _guides.Count - 1;
+			_prevButton.interactable = _currentIndex > 0;
 			// Show runs only when hidden, so paging with Next or Previous does not mute and pause
 			// a second time.
 			if (!_window.activeSelf)
@@ -182,13 +181,12 @@ namespace Main
 		public void ShowPage(int index)
 		{
 			string text = string.Empty;
-			List<GuideString> strings = _currentGuide.Pages[index].Strings;
-			foreach (GuideString guideString in strings)
+			foreach (GuideString guideString in _currentGuide.Pages[index].Strings)
 			{
 				// Each localized string goes on its own line.
 				text = text + Guide.Page.GetString(guideString) + "\n";
 			}
-			((TMP_Text)_levelDescription).SetText(text);
+			_levelDescription.SetText(text);
 			// Page screenshots are loaded from files named by 1-based page number under the
 			// guide's screenshot folder.
 			_levelImage.sprite = GetSprite(_currentGuide.ScreenshotName + "/" + (index + 1));
@@ -200,23 +198,22 @@ namespace Main
 			// LoadImage replaces the size and format with those of the PNG.
 			Texture2D texture2D = new Texture2D(746, 472, TextureFormat.RGB24, false);
 			texture2D.LoadImage(data);
-			return Sprite.Create(texture2D, new Rect(0f, 0f, ((Texture)texture2D).width, ((Texture)texture2D).height), new Vector2(0.5f, 0.5f), 100f);
+			return Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), 100f);
 		}
 
 		public void ShowSelectedLevel()
 		{
 			_levelImage.sprite = null;
-			((Graphic)_levelImage).color = Color.clear;
-			((TMP_Text)_levelDescription).text = "";
-			WalkthroughLevel[] walkthroughLevels = _walkthroughLevels;
-			foreach (WalkthroughLevel walkthroughLevel in walkthroughLevels)
+			_levelImage.color = Color.clear;
+			_levelDescription.text = "";
+			foreach (WalkthroughLevel walkthroughLevel in _walkthroughLevels)
 			{
 				if (walkthroughLevel.Toggle.isOn)
 				{
 					_levelImage.sprite = walkthroughLevel.Screenshot;
-					((Graphic)_levelImage).color = Color.white;
-					((TMP_Text)_levelDescription).text = LocalizationManager.Instance.GetString(walkthroughLevel.Description);
-					((TMP_Text)_levelDescription).text = ((TMP_Text)_levelDescription).text.Replace("\\n", "\n");
+					_levelImage.color = Color.white;
+					_levelDescription.text = LocalizationManager.Instance.GetString(walkthroughLevel.Description);
+					_levelDescription.text = _levelDescription.text.Replace("\\n", "\n");
 					break;
 				}
 			}

@@ -56,7 +56,7 @@ namespace Main
 
 		private void Awake()
 		{
-			((TMP_Text)GetComponentInChildren<TextMeshProUGUI>()).text = LocalizationManager.Instance.GetString(_levelConfig.LevelPrefixKey) + " " + _levelConfig.LevelNum;
+			GetComponentInChildren<TextMeshProUGUI>().text = LocalizationManager.Instance.GetString(_levelConfig.LevelPrefixKey) + " " + _levelConfig.LevelNum;
 		}
 
 		private Sprite GetSprite()
@@ -65,7 +65,7 @@ namespace Main
 			byte[] data = File.ReadAllBytes(Application.streamingAssetsPath + "/Guides/" + Description + ".png");
 			Texture2D texture2D = new Texture2D(2, 2);
 			texture2D.LoadImage(data);
-			return Sprite.Create(texture2D, new Rect(0f, 0f, ((Texture)texture2D).width, ((Texture)texture2D).height), new Vector2(0.5f, 0.5f), 100f);
+			return Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f), 100f);
 		}
 	}
 }

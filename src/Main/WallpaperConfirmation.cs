@@ -26,7 +26,7 @@ namespace Main
 			_documentPath = path;
 			string text = LocalizationManager.Instance.GetString(_localeKey);
 			text = text.Replace("%PATH%", path);
-			((TMP_Text)_text).text = text;
+			_text.text = text;
 		}
 
 		public void Ok()

@@ -45,12 +45,11 @@ namespace Main
 				yield return localFile;
 				Texture2D texture2D = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 				localFile.LoadImageIntoTexture(texture2D);
-				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, ((Texture)texture2D).width, ((Texture)texture2D).height), Vector2.zero);
+				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
 				_wallpapers[i] = sprite;
 				// Sent after every image loads so localizers refresh their text.
 				EventManager.Instance.DispatchEvent(new LocalizationEvent(LocalizationEventType.AddLocaleToAllLocalizators));
-				int num = i;
-				i = num + 1;
+				i++;
 			}
 		}
 
