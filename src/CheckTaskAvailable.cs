@@ -54,7 +54,7 @@ public class CheckTaskAvailable : MonoBehaviour
         gameMode = SceneSingleton<Belmera.Common.Profiles.ProfileManager>.Instance.GetActiveProfile<Profile.ValderaPlayerProfile>().GameMode;
         // In game mode 2 the hint is turned off for good and no resource or state listeners are
         // added.
-        if (gameMode == 2)
+        if (gameMode == Profile.GameMode.Hard)
         {
             spriteRenderer.enabled = false;
             enabled = false;

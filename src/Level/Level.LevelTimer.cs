@@ -45,7 +45,7 @@ namespace Level
         protected override void Init()
         {
             gameMode = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode;
-            if (gameMode == 0)
+            if (gameMode == GameMode.Easy)
             {
                 gameObject.SetActive(false);
                 return;
@@ -92,7 +92,7 @@ namespace Level
 
             // Mode 2 uses a single star at the four-star time; other modes place it at the
             // three-star time.
-            if(gameMode == 2)
+            if(gameMode == GameMode.Hard)
             {
                 // Fraction of the bar below the marker. Example: OneStarTime 100, ThreeStarsTime
                 // 60 gives (100-60)/100 = 0.4.
@@ -109,7 +109,7 @@ namespace Level
 
             // Mode 1 adds a two-star marker and a hidden bottom star, giving three queued stars
             // that leave in order.
-            if (gameMode == 1)
+            if (gameMode == GameMode.Normal)
             {
                 star = SceneSingleton<PrefabsCache>.Instance.GetCachedInstanceForPrefab(cachablePrefab);
                 _levelStars.Enqueue(star.GetComponent<Animator>());
@@ -176,7 +176,7 @@ namespace Level
             var config = (ValderaLevelConfig) SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig;
 
             // Stops once all stars are gone, except in mode 2, which keeps updating the bar.
-            if (_levelStars.Count <= 0 && gameMode != 2)
+            if (_levelStars.Count <= 0 && gameMode != GameMode.Hard)
             {
                 return;
             }
@@ -195,7 +195,7 @@ namespace Level
             {
                 if ((_levelStars.Count == 3 && levelTime > config.ThreeStarsTime - 30) ||
                     (_levelStars.Count == 2 && levelTime > config.TwoStarsTime - 30) ||
-                    (_levelStars.Count == 1 && levelTime > (gameMode == 2 ? config.FourStarsTime : config.OneStarTime) - 30))
+                    (_levelStars.Count == 1 && levelTime > (gameMode == GameMode.Hard ? config.FourStarsTime : config.OneStarTime) - 30))
                 {
                     _soundSource = SceneSingleton<AudioManager>.Instance.PlaySound(null, _timeIsUpSound);
                 }
@@ -203,7 +203,7 @@ namespace Level
 
             // Only one threshold is checked per frame, and each branch returns, so stars drop one
             // per frame in queue order.
-            if (gameMode == 2)
+            if (gameMode == GameMode.Hard)
             {
                 if (_levelStars.Count == 1 && levelTime > config.FourStarsTime)
                 {

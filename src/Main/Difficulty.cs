@@ -69,9 +69,9 @@ namespace Main
         private void UpdateToggles()
         {
             var profile = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>();
-            _easyTogggle.isOn = profile.GameMode == 0;
-            _normalTogggle.isOn = profile.GameMode == 1;
-            _hardTogggle.isOn = profile.GameMode == 2;
+            _easyTogggle.isOn = profile.GameMode == GameMode.Easy;
+            _normalTogggle.isOn = profile.GameMode == GameMode.Normal;
+            _hardTogggle.isOn = profile.GameMode == GameMode.Hard;
 
             UpdateDescription();
         }
@@ -84,15 +84,15 @@ namespace Main
         {
             if (_easyTogggle.isOn)
             {
-                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = 0;
+                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = GameMode.Easy;
             }
             else if (_normalTogggle.isOn)
             {
-                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = 1;
+                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = GameMode.Normal;
             }
             else if (_hardTogggle.isOn)
             {
-                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = 2;
+                SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GameMode = GameMode.Hard;
             }
             
             SceneSingleton<LevelTimer>.Instance.OnDifficultyChange();

@@ -162,7 +162,7 @@ namespace Profile
         /// </summary>
         public ValderaPlayerProfile()
         {
-            _gameMode = 1;
+            _gameMode = Profile.GameMode.Normal;
             _starsConsumed = 0;
             _achievements = new List<string>();
             _peristentResources = new List<PeristentResource>();
