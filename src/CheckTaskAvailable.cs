@@ -82,20 +82,20 @@ public class CheckTaskAvailable : MonoBehaviour
         // With no current state or no tasks, the icon is hidden.
         if(levelObject != null && levelObject.CurrentState != null && levelObject.CurrentState.Tasks.Count > 0)
         {
-            GameObject level = GameObject.FindGameObjectWithTag("Main Base");
+            GameObject mainBase = GameObject.FindGameObjectWithTag("Main Base");
             WorkComponent work = GetComponent<WorkComponent>();
             // Without an object tagged Main Base nothing changes and the icon keeps its last
             // state.
-            if (level == null)
+            if (mainBase == null)
             {
                 return;
             }
-            Belmera.Game.NavGraph.NavGraphPoint levelPoint = level.GetComponent<Belmera.Game.NavGraph.NavGraphPoint>();
+            Belmera.Game.NavGraph.NavGraphPoint basePoint = mainBase.GetComponent<Belmera.Game.NavGraph.NavGraphPoint>();
             try
             {
                 // The icon shows only if a free waypoint can be reached from the main base edges;
                 // otherwise it is hidden.
-                if (work.GetNearestFreeWaypointWithDistance(levelPoint.AffectedEdges, false).Item1 != null)
+                if (work.GetNearestFreeWaypointWithDistance(basePoint.AffectedEdges, false).Item1 != null)
                 {
                     // Only the first task of the current state decides the icon.
                     task = levelObject.CurrentState.Tasks[0];

@@ -47,10 +47,10 @@ public class CircleLayoutGroup : MonoBehaviour
 			{
                 // The step is 360 degrees over the count, so 4 items are 90 degrees apart. The +90
                 // puts index 0 at the top.
-                var rotation = Quaternion.AngleAxis(360 - indx * (360f / childrensCount) + 90, Vector3.forward) * Vector3.right;
+                var direction = Quaternion.AngleAxis(360 - indx * (360f / childrensCount) + 90, Vector3.forward) * Vector3.right;
                 // This keeps the position in the menu's plane.
-                rotation.z = 0;
-                button.localPosition = rotation * distanceFromCenter;
+                direction.z = 0;
+                button.localPosition = direction * distanceFromCenter;
                 indx++;
             }
 		}

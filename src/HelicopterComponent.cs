@@ -12,16 +12,16 @@ using UnityEngine;
 public class HelicopterComponent : MonoBehaviour
 {
     [SerializeField] Task collectVictimTask;
-    Transform desantPoint;
-    GameObject victimPrefab;
+    Transform landingPoint;
+    GameObject victim;
 
-    string DesantPointTag = "LandingPoint";
+    string LandingPointTag = "LandingPoint";
 
     private void OnEnable()
     {
         // Needs an object tagged "LandingPoint" in the scene when enabled. Otherwise .transform
         // throws.
-        desantPoint = GameObject.FindGameObjectWithTag(DesantPointTag).transform;
+        landingPoint = GameObject.FindGameObjectWithTag(LandingPointTag).transform;
         SceneSingleton<EventManager>.Instance.AddEventListener<TaskInQueueEvent>(OnTaskEvent);
         SceneSingleton<EventManager>.Instance.AddEventListener<RunnerComponentEvent>(OnRunnerComponentEvent);
     }
@@ -29,7 +29,7 @@ public class HelicopterComponent : MonoBehaviour
     private void OnRunnerComponentEvent(RunnerComponentEvent obj)
     {
         // Runner state changes are ignored while no victim is on board.
-        if (victimPrefab == null) {
+        if (victim == null) {
             return;
         }
         if (obj.EventSubtype == RunnerComponentEventType.StateFinished)
@@ -57,15 +57,15 @@ public class HelicopterComponent : MonoBehaviour
     {
         Debug.Log("PickUp");
         // Only one victim is held. A second pickup before a drop-off replaces the first.
-        victimPrefab = obj.Target.gameObject;
+        victim = obj.Target.gameObject;
     }
 
     private void DropOff()
     {
         Debug.Log("DropOff");
-        victimPrefab.transform.position = desantPoint.position;
-        victimPrefab.GetComponent<LevelObject>().CurrentStateName = "RunToBase";
+        victim.transform.position = landingPoint.position;
+        victim.GetComponent<LevelObject>().CurrentStateName = "RunToBase";
         // Clearing the reference makes later runner events do nothing until the next pickup.
-        victimPrefab = null;
+        victim = null;
     }
 }

@@ -34,18 +34,18 @@ public class HiddenObjectBonusPanel : MonoBehaviour
     {
         // Fixed total shown as the denominator of the counter.
         int max = 50;
-        int c = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.ValderaPlayerProfile>().GetPersistentResourcesCount(resourceName);
+        int foundCount = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.ValderaPlayerProfile>().GetPersistentResourcesCount(resourceName);
         // Bonus tier: every n objects raises it by one, so 23 objects with n of 10 gives tier 2; n
-        // must not be zero and both lists need an entry at index k.
-        int k = c / n;       
+        // must not be zero and both lists need an entry for that tier.
+        int tier = foundCount / n;       
 
         string str = LocalizationManager.GetStringInEditor("bonus") + ": +";
         // A modifier of 1.25 is shown as +25%.
-        str += System.Convert.ToInt32(speedBonuses[k].SpeedModifier * 100 - 100).ToString() + "% ";
+        str += System.Convert.ToInt32(speedBonuses[tier].SpeedModifier * 100 - 100).ToString() + "% ";
         str += LocalizationManager.GetStringInEditor("UI_move_speed") + ", +";
-        str += System.Convert.ToInt32(workSpeedBonuses[k].SpeedModifier * 100 - 100).ToString() + "% ";
+        str += System.Convert.ToInt32(workSpeedBonuses[tier].SpeedModifier * 100 - 100).ToString() + "% ";
         str += LocalizationManager.GetStringInEditor("UI_work_speed");
         description.SetText(str);
-        counter.SetText(c + "/" + max);
+        counter.SetText(foundCount + "/" + max);
     }
 }

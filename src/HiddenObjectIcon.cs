@@ -16,9 +16,9 @@ public class HiddenObjectIcon : MonoBehaviour
     void Start()
     {
         // Needs a Button on this object or a parent, or this throws.
-        var icon = GetComponentInParent<Button>().interactable;
-        icon &= ((int)SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>()
+        var isShown = GetComponentInParent<Button>().interactable;
+        isShown &= ((int)SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>()
                           .GetPersistentResourceCount(objectResource.name) == 1);
-        gameObject.SetActive(icon);
+        gameObject.SetActive(isShown);
     }
 }

@@ -91,8 +91,8 @@ public class NewDruid : MonoBehaviour
     private void Fire()
     {
         // Relies on targets found in Processing; if the array is empty this index throws.
-        int r = Random.Range(0, targets.Length);
-        targets[r].Catch();
+        int targetIndex = Random.Range(0, targets.Length);
+        targets[targetIndex].Catch();
         timer = 0;
         // Returns to Idle with the timer reset so the next cycle starts a full idle wait.
         levelObject.CurrentStateName = "Idle";

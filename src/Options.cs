@@ -151,8 +151,8 @@ public class Options : Window
         ValderaPlayerProfile profile = ProfileManager.Instance.GetActiveProfile<ValderaPlayerProfile>();
         // Compares stored state against the value at Show, so listeners fire only on a real
         // change, including when Discard restored it.
-        bool _closeTutorial = (profile.GetPersistentResourceCount("tutorial") > float.Epsilon);
-        if (_initialTutorial != _closeTutorial) TutorialChangeHandler?.Invoke(_tutorialToggle.isOn);
+        bool closeTutorial = (profile.GetPersistentResourceCount("tutorial") > float.Epsilon);
+        if (_initialTutorial != closeTutorial) TutorialChangeHandler?.Invoke(_tutorialToggle.isOn);
 
         base.Close();
     }

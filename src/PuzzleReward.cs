@@ -35,32 +35,32 @@ public class PuzzleReward: MonoBehaviour
     {
         var sceneNum = GetSceneNumber();
         bool isBonusLevel = ((global::Level.ValderaLevelConfig)SceneSingleton<Belmera.Game.Level.Level>.Instance.LevelConfig).IsBonus;
-        int number;
-        int resNumber;
+        int groupIndex;
+        int pieceIndex;
 
         // Bonus levels use group 5, with the scene number minus one as the piece index. Regular
         // scene 23 gives group 2, piece 2.
         if (isBonusLevel)
         {
-            number = 5;
-            resNumber = sceneNum - 1;
+            groupIndex = 5;
+            pieceIndex = sceneNum - 1;
         }
         else
         {
-            number = (sceneNum - 1) / 10;
-            resNumber = (sceneNum - 1) % 10;
+            groupIndex = (sceneNum - 1) / 10;
+            pieceIndex = (sceneNum - 1) % 10;
         }
       
         // Bonus piece index 5 gets no reward.
-        if(isBonusLevel && resNumber == 5)
+        if(isBonusLevel && pieceIndex == 5)
         {
             return;
         }
         
         
-        var resourceValue = puzzles[number].puzzles[resNumber];
+        var puzzleResource = puzzles[groupIndex].puzzles[pieceIndex];
 
-        var resourceCount = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GetPersistentResourceCount(resourceValue.name);
+        var resourceCount = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GetPersistentResourceCount(puzzleResource.name);
 
         // A piece the profile already owns is not given again, and no icon is shown.
         if (resourceCount >= 1)
@@ -72,31 +72,31 @@ public class PuzzleReward: MonoBehaviour
         {
             puzzleIcon.SetActive(true);
 
-            var resource = new ResourceValue();
+            var puzzleValue = new ResourceValue();
 
-            resource.Resource = resourceValue;
-            resource.Count = 1;
+            puzzleValue.Resource = puzzleResource;
+            puzzleValue.Count = 1;
 
-            SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(resource);
+            SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(puzzleValue);
 
             GetPuzzleHandler?.Invoke();
                 
             // Sums the saved counts of the group's pieces. When the sum equals the piece count,
             // the locker resource is given.
             var puzzleCount = 0;
-            foreach (var puzzle in puzzles[number].puzzles)
+            foreach (var puzzle in puzzles[groupIndex].puzzles)
             {
                 puzzleCount += (int)SceneSingleton<ProfileManager>.Instance.GetActiveProfile<ValderaPlayerProfile>().GetPersistentResourceCount(puzzle.name);
             }
 
-            if (puzzleCount == puzzles[number].puzzles.Count)
+            if (puzzleCount == puzzles[groupIndex].puzzles.Count)
             {
-                var lockerResource = new ResourceValue();
+                var lockerValue = new ResourceValue();
 
-                lockerResource.Resource = puzzles[number].lockerResource;
-                lockerResource.Count = 1;
+                lockerValue.Resource = puzzles[groupIndex].lockerResource;
+                lockerValue.Count = 1;
 
-                SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(lockerResource);
+                SceneSingleton<Belmera.Game.Level.Level>.Instance.ModifyResourceCount(lockerValue);
 
             }
         }

@@ -85,16 +85,16 @@ namespace Level
         /// Returns the first space-separated token that starts with a digit, parsed as an int. For
         /// example, "Level 12" gives 12, and a name with no such token gives 0. A token like "3a"
         /// passes the digit check but makes int.Parse throw. An empty token, from a double space,
-        /// makes VARIABLE[0] throw.
+        /// makes word[0] throw.
         /// </summary>
         public int GetSceneNumber(string lvlName)
         {
-            var attr = lvlName.Split(' ');
-            foreach (var VARIABLE in attr)
+            var words = lvlName.Split(' ');
+            foreach (var word in words)
             {
-                if (char.IsDigit(VARIABLE[0]))
+                if (char.IsDigit(word[0]))
                 {
-                    return int.Parse(VARIABLE);
+                    return int.Parse(word);
                 }
             }
 

@@ -84,7 +84,7 @@ namespace Level
             upgradeIndicator.transform.SetParent(transform, false);
 
             UIElementPosition uiElementPosition = null;
-            var levelObjectPosition = levelObject.transform;
+            var levelObjectTransform = levelObject.transform;
             var uiElementsPositionsComponent = levelObject.GetComponent<UIElementsPositionsComponent>();
 
             if (uiElementsPositionsComponent != null)
@@ -94,7 +94,7 @@ namespace Level
 
             if (uiElementPosition == null)
             {
-                upgradeIndicator.transform.position = Camera.main.WorldToScreenPoint(levelObjectPosition.position +
+                upgradeIndicator.transform.position = Camera.main.WorldToScreenPoint(levelObjectTransform.position +
                                                                                      Vector3.up +
                                                                                      Vector3.right);
                 upgradeIndicator.transform.localScale = Vector3.one;
@@ -105,9 +105,9 @@ namespace Level
                 // assumes uniform scaling.
                 upgradeIndicator.transform.position =
                     Camera.main.WorldToScreenPoint(
-                        levelObjectPosition.rotation * uiElementPosition.ElementPosition
-                        * levelObjectPosition.localScale.x
-                        + levelObjectPosition.position);
+                        levelObjectTransform.rotation * uiElementPosition.ElementPosition
+                        * levelObjectTransform.localScale.x
+                        + levelObjectTransform.position);
                 upgradeIndicator.transform.localScale = uiElementPosition.ElementScale;
             }
 

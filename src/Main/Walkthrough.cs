@@ -89,14 +89,13 @@ namespace Main
 		public int GetSceneNumber()
 		{
 			Scene scene = SceneManager.GetActiveScene();
-			string[] array = scene.name.Split(' ');
-			foreach (string text in array)
+			foreach (string word in scene.name.Split(' '))
 			{
 				// The first space-separated word starting with a digit is the level number, e.g.
 				// "Level 12" gives 12.
-				if (char.IsDigit(text[0]))
+				if (char.IsDigit(word[0]))
 				{
-					return int.Parse(text);
+					return int.Parse(word);
 				}
 			}
 			return 0;
@@ -118,8 +117,8 @@ namespace Main
 			}
 			// Bonus guides keep the last page toggle visible: hiding runs one slot earlier and
 			// stops one before the end.
-			int num = (guide.IsBonusLvl ? 1 : 0);
-			for (int i = guide.Pages.Count - num; i < pageToggles.Count - num; i++)
+			int bonusShift = (guide.IsBonusLvl ? 1 : 0);
+			for (int i = guide.Pages.Count - bonusShift; i < pageToggles.Count - bonusShift; i++)
 			{
 				pageToggles[i].gameObject.SetActive(false);
 			}

@@ -26,10 +26,10 @@ namespace Main
 
 		private void Awake()
 		{
-			string text = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
+			string folder = Path.Combine(Application.streamingAssetsPath, "Wallpapers");
 			// Files are picked by names ending in "jpg", any case; an empty folder gives empty
 			// arrays.
-			_wallpapersNames = Directory.GetFiles(text, "*.*").Where((string file) => file.ToLower().EndsWith("jpg")).ToArray();
+			_wallpapersNames = Directory.GetFiles(folder, "*.*").Where((string file) => file.ToLower().EndsWith("jpg")).ToArray();
 			_wallpapers = new Sprite[_wallpapersNames.Length];
 			StartCoroutine(LoadImages());
 		}
