@@ -15,7 +15,7 @@ public class AutoScroll : MonoBehaviour
 
     private bool isPaused;
 
-    private bool isStoped;
+    private bool isStopped;
 
     private void Start()
     {
@@ -42,7 +42,7 @@ public class AutoScroll : MonoBehaviour
             }
             
         }
-        isStoped = true;
+        isStopped = true;
     }
 
     public void PauseScroll()
@@ -56,11 +56,11 @@ public class AutoScroll : MonoBehaviour
         yield return new WaitForSecondsRealtime(3);
         isPaused = false;
         // Restart only if the loop ended and there is still content above the bottom.
-        if (isStoped)
+        if (isStopped)
         {
             if (scrollRect.normalizedPosition.y > 0)
             {
-                isStoped = false;
+                isStopped = false;
                 StartCoroutine(ScrollDown());
             }
         }

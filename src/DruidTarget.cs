@@ -16,7 +16,7 @@ public class DruidTarget : MonoBehaviour
     /// <summary>
     /// Raised after every catch, once per caught target.
     /// </summary>
-    public static System.Action TargetCaugthHandler;
+    public static System.Action TargetCaughtHandler;
 
     [Header("Герой не должен подвергаться обстрелу")]
     [SerializeField]
@@ -124,6 +124,6 @@ public class DruidTarget : MonoBehaviour
         GetComponent<Belmera.Game.NavGraph.NavGraphAgent>().Speed = 0.009f;
         capsuleCollider.enabled = true;
         circleCollider.enabled = false;
-        TargetCaugthHandler?.Invoke();
+        TargetCaughtHandler?.Invoke();
     }
 }

@@ -25,7 +25,7 @@ public class NewDruid : MonoBehaviour
 
     private bool tutorial;
 
-    private bool isFisrtCast;
+    private bool isFirstCast;
 
     public DruidTarget[] targets;
 
@@ -35,7 +35,7 @@ public class NewDruid : MonoBehaviour
         SceneSingleton<EventManager>.Instance.AddEventListener<Belmera.Game.LevelObject.LevelObjectEvent>(OnLevelObjectEvent);
         // The tutorial flag is read from a persistent profile resource greater than zero.
         tutorial = SceneSingleton<ProfileManager>.Instance.GetActiveProfile<Profile.ValderaPlayerProfile>().GetPersistentResourceCount("tutorial") > float.Epsilon;
-        isFisrtCast = true;
+        isFirstCast = true;
         timer = 0;
         targets = new DruidTarget[0];
     }
@@ -63,7 +63,7 @@ public class NewDruid : MonoBehaviour
         if(levelObject.CurrentStateName == "Contusing")
         {
             // Being stunned also ends the first cast.
-            isFisrtCast = false;
+            isFirstCast = false;
         }
 
         switch (levelObject.CurrentStateName)
@@ -114,7 +114,7 @@ public class NewDruid : MonoBehaviour
                 // another processingTime.
                 if(targets.Length == 0)
                 {
-                    if(!isFisrtCast)
+                    if(!isFirstCast)
                     {
                         levelObject.CurrentStateName = "Idle";
                     }
@@ -122,7 +122,7 @@ public class NewDruid : MonoBehaviour
                 else
                 {
                     levelObject.CurrentStateName = "Fire";
-                    isFisrtCast = false;
+                    isFirstCast = false;
                 }
             }
         }
@@ -140,7 +140,7 @@ public class NewDruid : MonoBehaviour
                 if (targets.Length != 0)
                 {
                     levelObject.CurrentStateName = "Processing";
-                    if (tutorial && isFisrtCast)
+                    if (tutorial && isFirstCast)
                     {
                         if (SceneManager.GetActiveScene().name.Contains("Level 9"))
                         {

@@ -28,9 +28,9 @@ public class PalletController : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
         }
-        while (objectProducer.GetProducrionPoint() == null);
+        while (objectProducer.GetProductionPoint() == null);
 
-        var conveyorAnimator = objectProducer.GetProducrionPoint().transform.GetChild(0);
+        var conveyorAnimator = objectProducer.GetProductionPoint().transform.GetChild(0);
         palletAnimator = conveyorAnimator.GetComponent<Animator>();
         palletAnimator.Play("idle");
 

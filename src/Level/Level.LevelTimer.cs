@@ -274,24 +274,24 @@ namespace Level
         {
             if (t < _threeStarsNormalized)
             {
-                return _threeStarsNormalized * NormilizedEase(t / _threeStarsNormalized);
+                return _threeStarsNormalized * NormalizedEase(t / _threeStarsNormalized);
             }
 
             if (t < _twoStarsNormalized)
             {
                 return (_twoStarsNormalized - _threeStarsNormalized) *
-                       NormilizedEase((t - _threeStarsNormalized) / (_twoStarsNormalized - _threeStarsNormalized)) +
+                       NormalizedEase((t - _threeStarsNormalized) / (_twoStarsNormalized - _threeStarsNormalized)) +
                        _threeStarsNormalized;
             }
 
-            return (1 - _twoStarsNormalized) * NormilizedEase((t - _twoStarsNormalized) / (1 - _twoStarsNormalized)) +
+            return (1 - _twoStarsNormalized) * NormalizedEase((t - _twoStarsNormalized) / (1 - _twoStarsNormalized)) +
                    _twoStarsNormalized;
         }
 
         /// <summary>
         /// Ease-out quadratic: 0 at 0, 1 at 1, slowing near the end. Example: t 0.5 gives 0.75.
         /// </summary>
-        private float NormilizedEase(float t)
+        private float NormalizedEase(float t)
         {
             return t * (2 - t);
         }

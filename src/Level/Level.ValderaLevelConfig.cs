@@ -49,7 +49,7 @@ namespace Level
         /// <summary>
         /// Levels have no lose conditions; a new empty list is returned on each read.
         /// </summary>
-        public override IEnumerable<LevelCondition> LooseConditions => new List<LevelCondition>();
+        public override IEnumerable<LevelCondition> LoseConditions => new List<LevelCondition>();
         public override IEnumerable<LevelCondition> Dialogs => _dialogs;
         public override IEnumerable<LevelCondition> Tutorials => _tutorials;
         public override IEnumerable<LevelCondition> BonusTriggers => _bonusTaskTrigger;

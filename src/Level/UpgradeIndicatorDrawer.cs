@@ -27,12 +27,12 @@ namespace Level
         /// Each level object has at most one entry. ShowIndicator checks this before adding, and
         /// HideIndicator removes the entry when the badge is returned to the pool.
         /// </summary>
-        private Dictionary<LevelObject, GameObject> _existingIndocators;
+        private Dictionary<LevelObject, GameObject> _existingIndicators;
 
         void Start()
         {
             _iconCachable = _icon.GetComponent<CachablePrefab>();
-            _existingIndocators = new Dictionary<LevelObject, GameObject>();
+            _existingIndicators = new Dictionary<LevelObject, GameObject>();
             EventManager.Instance.AddEventListener<LevelObjectEvent>(OnLevelObjectEvent);
         }
 
@@ -59,7 +59,7 @@ namespace Level
 
         private IEnumerator ShowIndicator(LevelObject levelObject)
         {
-            if (_existingIndocators.ContainsKey(levelObject))
+            if (_existingIndicators.ContainsKey(levelObject))
             {
                 yield break;
             }
@@ -70,7 +70,7 @@ namespace Level
 
             // Checked again after the wait, so of two events in the same frame only the first adds
             // a badge.
-            if (_existingIndocators.ContainsKey(levelObject))
+            if (_existingIndicators.ContainsKey(levelObject))
             {
                 yield break;
             }
@@ -111,21 +111,21 @@ namespace Level
                 upgradeIndicator.transform.localScale = uiElementPosition.ElementScale;
             }
 
-            _existingIndocators.Add(levelObject, upgradeIndicator);
+            _existingIndicators.Add(levelObject, upgradeIndicator);
         }
 
         private void HideIndicator(LevelObject levelObject)
         {
-            if (!_existingIndocators.ContainsKey(levelObject))
+            if (!_existingIndicators.ContainsKey(levelObject))
             {
                 return;
             }
 
             // Returns the badge to the pool. The null check covers the cache being destroyed first
             // during teardown.
-            PrefabsCache.Instance?.FreeCachedInstance(_existingIndocators[levelObject]
+            PrefabsCache.Instance?.FreeCachedInstance(_existingIndicators[levelObject]
                 .GetComponent<CachablePrefab>());
-            _existingIndocators.Remove(levelObject);
+            _existingIndicators.Remove(levelObject);
         }
     }
 }

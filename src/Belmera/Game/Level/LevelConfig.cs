@@ -11,7 +11,7 @@ namespace Belmera.Game.Level
         public abstract bool ResourcesAreLimited { get; }
         public abstract IEnumerable<string> CheatResourcesNames { get; }
         public abstract IEnumerable<LevelCondition> WinConditions { get; }
-        public abstract IEnumerable<LevelCondition> LooseConditions { get; }
+        public abstract IEnumerable<LevelCondition> LoseConditions { get; }
         public abstract IEnumerable<LevelCondition> Dialogs { get; }
         public abstract IEnumerable<LevelCondition> Tutorials { get; }
         public abstract IEnumerable<LevelCondition> BonusTriggers { get; }

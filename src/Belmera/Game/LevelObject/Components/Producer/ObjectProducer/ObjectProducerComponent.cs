@@ -21,7 +21,7 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
         public NavGraphPoint BasePosition => _basePosition;
         public float Progress { get; private set; }
 
-        public GameObject GetProducrionPoint()
+        public GameObject GetProductionPoint()
         {
             return _productionPoint;
         }
